@@ -830,7 +830,7 @@ public class GameGUI : MonoBehaviour {
 		if (  GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), slaughterMessage, GUI.skin.GetStyle("upgrade"))  )		{
 			slaughterClicker  +=  1 ; 
 			if (  slaughterClicker  ==  2  )			{
-				tLogic.slaughter(Mathf.Round((float)(tLogic._value / 5) ));
+				tLogic.slaughter((int)Mathf.Round((float)(tLogic._value / 5) ));
 				slaughterClicker  =  0 ; 
 				slaughterMessage  =  string.Empty ; 
 			}

@@ -65,7 +65,7 @@ public class GameManager: MonoBehaviour
 	public static int levelToPlay = 0; // which array level
 	public static int levelToEdit = -1; // which array level is being edited
 	
-	public static ArrayList s3Levels = new ArrayList();
+	public static System.Collections.Generic.List<LevelDetails> s3Levels = new System.Collections.Generic.List<LevelDetails>();
 	
 	string loadinglevelsstatus = string.Empty;
 	

@@ -131,7 +131,7 @@ public class LB_ObjectSelector : MonoBehaviour
 					// copied back so the mapItem stays in sync.
 					angles.y += 45;
 					GameLogic.mySelectedItem.transform.localEulerAngles = angles;
-					((mapItem)GameLogic.mapElements[selectedNum-1]).mRotation= GameLogic.mySelectedItem.transform.localEulerAngles.y;
+					((mapItem)GameLogic.mapElements[selectedNum-1]).mRotation= (int)Mathf.Round(GameLogic.mySelectedItem.transform.localEulerAngles.y);
 				}
 				
 				//remove the object 

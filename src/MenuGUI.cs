@@ -155,6 +155,7 @@ public class MenuGUI : MonoBehaviour
 				}
 				else if (helpPage == 3)
 				{
+					showEditorKeys();
 					GUILayout.Label("About The Level Editor", "TOWER_NAME", new GUILayoutOption[0]);
 					GUILayout.Space(5f);
 					GUILayout.Label("The level editor will allow you to create your own levels for Ciruit Defenders, and if you wish, share them with other players. All user created levels are stored on the Quamelin Game server, so you will need to have open access to the internet to be able to store and re-load your levels.", "instructions", new GUILayoutOption[0]);
