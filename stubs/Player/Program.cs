@@ -35,7 +35,7 @@ public static class Program
 					break;
 				case "down": Host.MouseDown(); Host.Frames(1); break;
 				case "up": Host.MouseUp(); Host.Frames(1); break;
-				case "click": Host.Click(arg); Host.Frames(1); break;
+				case "click": Host.Click(arg); Host.Frames(2); break;
 				case "type": Host.Type(arg); Host.Frames(1); break;
 				case "slide": Host.Slide(float.Parse(arg, CultureInfo.InvariantCulture)); Host.Frames(1); break;
 				case "screen": foreach (string l in Host.Screen()) Console.WriteLine(l); break;
