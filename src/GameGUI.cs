@@ -847,7 +847,7 @@ public class GameGUI : MonoBehaviour {
 			else			GUI.enabled  =  false ; 
 			// Pressing key 1 repairs the tower the same as clicking, but only while this window is
 			// drawn and a repair cost exists.
-			if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( ("$" + health_cost), "Press 1 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || ((Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("1")))  )			tLogic.addHealth(health_cost);
+			if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( ("$" + health_cost), "Press 1 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("1")))  )			tLogic.addHealth(health_cost);
 			GUI.enabled  =  true ; 
 		}
 		else		GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
@@ -862,7 +862,7 @@ public class GameGUI : MonoBehaviour {
 			if (  tLogic.damagePointer < tLogic.damageCosts.Length  )			{
 				if (  tLogic.damageCosts[tLogic.damagePointer] <= GameLogic.money  )				GUI.enabled  =  true ; 
 				else				GUI.enabled  =  false ; 
-				if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.damageCosts[tLogic.damagePointer].ToString()), "Press 2 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || ((Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("2")))  )				tLogic.addDamage();
+				if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.damageCosts[tLogic.damagePointer].ToString()), "Press 2 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("2")))  )				tLogic.addDamage();
 				GUI.enabled  =  true ; 
 			}
 			else			GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
@@ -874,7 +874,7 @@ public class GameGUI : MonoBehaviour {
 		if (  tLogic.ratePointer < tLogic.rateCosts.Length  )		{
 			if (  tLogic.rateCosts[tLogic.ratePointer] <= GameLogic.money  )			GUI.enabled  =  true ; 
 			else			GUI.enabled  =  false ; 
-			if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.rateCosts[tLogic.ratePointer].ToString()), "Press 3 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || ((Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("3")))  )			tLogic.addRate();
+			if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.rateCosts[tLogic.ratePointer].ToString()), "Press 3 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("3")))  )			tLogic.addRate();
 			GUI.enabled  =  true ; 
 		}
 		else		GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
@@ -886,7 +886,7 @@ public class GameGUI : MonoBehaviour {
 			if (  tLogic.radiusPointer < tLogic.radiusCosts.Length  )			{
 				if (  tLogic.radiusCosts[tLogic.radiusPointer] <= GameLogic.money  )				GUI.enabled  =  true ; 
 				else				GUI.enabled  =  false ; 
-				if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.radiusCosts[tLogic.radiusPointer].ToString()), "Press 4 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || ((Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("4")))  )				tLogic.addRadius();
+				if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.radiusCosts[tLogic.radiusPointer].ToString()), "Press 4 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("4")))  )				tLogic.addRadius();
 				GUI.enabled  =  true ; 
 			}
 			else			GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));

@@ -257,6 +257,7 @@ public class GameLogic : MonoBehaviour
 		// bit of a buffer
 		GameManager.instance.StartCoroutine_Auto(GameManager.instance.doFader("OUT"));
 		gameOver=false;
+		GameManager.wanttoquit=false; // left set when the last game was quit with escape
 		
 		// A first play shows a message in place of the 3-2-1 countdown; both paths end with the
 		// voice-over and gameStarted.

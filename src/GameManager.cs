@@ -147,6 +147,13 @@ public class GameManager: MonoBehaviour
 		}
 	}
 	
+	// the frame rate in frames per second of unscaled time; while paused it keeps the last reading
+	public void Update()
+	{
+		if(Time.timeScale > 0) fps = Time.timeScale / Time.deltaTime;
+		fps_string = fps.ToString("f0") + " fps";
+	}
+	
 	IEnumerator Start()
 	{	
 		// first step, verify acess to the web site
