@@ -13,6 +13,7 @@ public static class Scenes
 		Host.RegisterScene(First, BuildStart);
 		Host.RegisterScene("_Title", BuildTitle);
 		Host.RegisterScene("_Sandbox", BuildSandbox);
+		Host.RegisterScene("_Scores", BuildScores);
 	}
 
 	// the first scene: the GameManager, its music and the built-in levels
@@ -480,5 +481,15 @@ public static class Scenes
 			s.enemyObjects[i] = enemy;
 		}
 		return spawner.transform;
+	}
+
+	// the `_Scores` scene: the high score list
+	static void BuildScores()
+	{
+		GameScoreManager scores = new GameObject("GameScoreManager").AddComponent<GameScoreManager>();
+		scores.mySkin = new GUISkin();
+		scores.menu_background = Image("menu_background");
+		scores.menu_background_glow = Image("menu_background_glow");
+		scores.main_logo = Image("main_logo");
 	}
 }
