@@ -142,6 +142,7 @@ public class LB_ObjectSelector : MonoBehaviour
 						GameLogic.wayPoints.RemoveAt(((Waypoint)GameLogic.mySelectedItem.GetComponent("Waypoint")).myNum-1);
 						GameLogic.killWP();
 						GameLogic.drawWP();
+						return;//the removed join must not be placed over the join that took its number
 					}
 					else
 					{

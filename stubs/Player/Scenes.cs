@@ -14,6 +14,7 @@ public static class Scenes
 		Host.RegisterScene("_Title", BuildTitle);
 		Host.RegisterScene("_Sandbox", BuildSandbox);
 		Host.RegisterScene("_Scores", BuildScores);
+		Host.RegisterScene("_LevelBuilder", BuildLevelBuilder);
 	}
 
 	// the first scene: the GameManager, its music and the built-in levels
@@ -491,5 +492,65 @@ public static class Scenes
 		scores.menu_background = Image("menu_background");
 		scores.menu_background_glow = Image("menu_background_glow");
 		scores.main_logo = Image("main_logo");
+	}
+
+	// the `_LevelBuilder` scene: the level editor
+
+	// tempWP's own layer, the only one the selector's intersectMark sees, so a Linecast along the route finds it alone
+	const int IntersectLayer = 8;
+
+	// a camera of 8 pixels a unit over a ground of 120 x 80, with bare space beyond its edges
+	static void BuildLevelBuilder()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>().orthographicSize = 48;
+		camera.transform.position = new Vector3(20, 100, 0);
+
+		GameObject ground = new GameObject("Ground");
+		ground.tag = "ground";
+		ground.AddComponent<Collider>();
+		ground.AddComponent<Renderer>();
+		ground.AddComponent<GameBoardHelp>();
+		ground.transform.position = new Vector3(20, -0.5f, 0);
+		ground.transform.localScale = new Vector3(120, 1, 80);
+
+		LevelBuilderLogic logic = new GameObject("_LevelBuilderLogic").AddComponent<LevelBuilderLogic>();
+		logic.wpoint = Join();
+		logic.roadRenderer = Host.MakePrefab("RoadRenderer");
+		logic.roadRenderer.tag = "lb_road";
+		logic.roadRenderer.AddComponent<LineRenderer>();
+		logic.baseRoadMaterial = new Material(null);
+		logic.style1_objects = MapElements();
+		logic.style1_images = Images("style1_image", MapElementNames.Length);
+		logic.style1_images_o = Images("style1_image_o", MapElementNames.Length);
+		logic.cpu = Cpu();
+		logic.bluetooth = Bluetooth();
+
+		new GameObject("_LevelBuilderGUI").AddComponent<LevelBuilderGUI>().mySkin = new GUISkin();
+
+		// the pointer follows the mouse and carries the markers
+		GameObject pointer = new GameObject("LB_ObjectSelector");
+		LB_ObjectSelector selector = pointer.AddComponent<LB_ObjectSelector>();
+		selector.selectionGood = Marker(pointer, "selectionGood");
+		selector.selectionBad = Marker(pointer, "selectionBad");
+		selector.newradius = Marker(pointer, "newradius");
+		GameObject tempWP = Child(pointer, "tempWP", Vector3.zero, new Vector3(2, 2, 2));
+		tempWP.AddComponent<Collider>();
+		tempWP.layer = IntersectLayer;
+		selector.tempWP = tempWP.transform;
+		selector.intersectMark = 1 << IntersectLayer;
+	}
+
+	// a circuit join: its number (Waypoint), its hint (WaypointHelp) and its selection ring
+	static Transform Join()
+	{
+		GameObject join = Host.MakePrefab("WayPoint");
+		join.tag = "waypoint";
+		join.AddComponent<Collider>().size = new Vector3(2, 1, 2);
+		join.AddComponent<Renderer>();
+		join.AddComponent<Waypoint>().mySelection = Marker(join, "selection");
+		join.AddComponent<WaypointHelp>();
+		return join.transform;
 	}
 }
