@@ -170,47 +170,29 @@ namespace Boo.Lang.Runtime
 
 		static string Str(object o) { return Convert.ToString(o, Inv); }
 
-		// int op int is int, long if either is long, float if either is float, double if either is double.
+		// int op int is int (division truncates), long if either is long, float if either is float, double if either is double.
 		static object Numeric(string op, object lhs, object rhs)
 		{
 			TypeCode c = (TypeCode)Math.Max((int)Type.GetTypeCode(lhs.GetType()), (int)Type.GetTypeCode(rhs.GetType()));
-			if (c >= TypeCode.Single)
-			{
-				double x = Convert.ToDouble(lhs, Inv), y = Convert.ToDouble(rhs, Inv), r;
-				switch (op)
-				{
-					case "op_Addition": r = x + y; break;
-					case "op_Subtraction": r = x - y; break;
-					case "op_Multiply": r = x * y; break;
-					case "op_Division": r = x / y; break;
-					case "op_Modulus": r = x % y; break;
-					case "op_LessThan": return x < y;
-					case "op_GreaterThan": return x > y;
-					case "op_LessThanOrEqual": return x <= y;
-					case "op_GreaterThanOrEqual": return x >= y;
-					case "op_Equality": return x == y;
-					case "op_Inequality": return x != y;
-					default: throw new InvalidOperationException(op);
-				}
-				return c == TypeCode.Single ? (object)(float)r : r;
-			}
-			long a = Convert.ToInt64(lhs, Inv), b = Convert.ToInt64(rhs, Inv), v;
+			double x = Convert.ToDouble(lhs, Inv), y = Convert.ToDouble(rhs, Inv), r;
 			switch (op)
 			{
-				case "op_Addition": v = a + b; break;
-				case "op_Subtraction": v = a - b; break;
-				case "op_Multiply": v = a * b; break;
-				case "op_Division": v = a / b; break;
-				case "op_Modulus": v = a % b; break;
-				case "op_LessThan": return a < b;
-				case "op_GreaterThan": return a > b;
-				case "op_LessThanOrEqual": return a <= b;
-				case "op_GreaterThanOrEqual": return a >= b;
-				case "op_Equality": return a == b;
-				case "op_Inequality": return a != b;
+				case "op_Addition": r = x + y; break;
+				case "op_Subtraction": r = x - y; break;
+				case "op_Multiply": r = x * y; break;
+				case "op_Division": r = c >= TypeCode.Single ? x / y : Math.Truncate(x / y); break;
+				case "op_Modulus": r = x % y; break;
+				case "op_LessThan": return x < y;
+				case "op_GreaterThan": return x > y;
+				case "op_LessThanOrEqual": return x <= y;
+				case "op_GreaterThanOrEqual": return x >= y;
+				case "op_Equality": return x == y;
+				case "op_Inequality": return x != y;
 				default: throw new InvalidOperationException(op);
 			}
-			return c >= TypeCode.Int64 ? (object)v : unchecked((int)v);
+			if (c == TypeCode.Single) return (float)r;
+			if (c >= TypeCode.Double) return r;
+			return c >= TypeCode.Int64 ? (object)(long)r : unchecked((int)(long)r);
 		}
 
 		public static bool ToBool(object value)
