@@ -242,6 +242,7 @@ public class ServerTests : GameTest
 		GameManager.Demo = false;
 		Assert.Contains("Level '_Register' (-1) couldn't be loaded", Output(StartGame));
 		Assert.Equal("", PlayerPrefs.GetString("iWoz", "unset"));
+		Assert.Equal("me", GameManager.userid);
 		Assert.Empty(GameManager.s3Levels);
 		Run(GameManager.instance.getIP());
 		Assert.Equal("127.0.0.1", GameManager.myIP);
