@@ -84,7 +84,10 @@ public class SandboxTests : GameTest
 		Assert.Equal(new[] { 41f, 15f, 41f, 15f }, new[] { end.x, end.z, cpu.x, cpu.z }.Select(v => (float)Math.Round(v, 1)));
 		Assert.NotNull(GameObject.Find("Bluetooth(Clone)"));
 		Assert.NotNull(GameObject.Find("Capacitor(Clone)"));
+		GameManager.opt_voiceover = false;
 		Host.Frames(300);
+		Assert.True(game.gameStarted);
+		Assert.Null(Find<AudioSource>("_VoiceOver").lastPlayed);
 		Assert.True(Shows("button: firstStart"));
 		Click("firstStart", 2);
 		Assert.False(GameManager.firstPlay);
