@@ -40,12 +40,15 @@ public static class Program
 				case "slide": Host.Slide(float.Parse(arg, CultureInfo.InvariantCulture)); Host.Frames(1); break;
 				case "screen": foreach (string l in Host.Screen()) Console.WriteLine(l); break;
 				case "objects": foreach (string l in Host.Objects()) Console.WriteLine(l); break;
-				case "quit": Application.Quit(); break;
+				case "quit": Application.Quit(); Host.Frames(1); break;
 				default: Console.WriteLine("unknown command: " + cmd); break;
 			}
 		}
 		if (!Host.Quit)
+		{
 			Application.Quit();
+			Host.Frames(1);
+		}
 		return 0;
 	}
 }
