@@ -149,17 +149,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new char[] { '/' }, 2);
-				foreach (GameObject g in Host.Live())
-					if (g.transform.parent == null && g.name == parts[0])
-					{
-						Transform t = g.transform.Find(parts[1]);
-						if (t != null && t.go.activeInHierarchy) return t.go;
-					}
-				return null;
-			}
 			foreach (GameObject g in Host.Live()) if (g.name == name) return g;
 			return null;
 		}
