@@ -55,7 +55,9 @@ namespace UnityEngine
 				{
 					deltaTime = Physics.step;
 					Broadcast("FixedUpdate");
+					KillQueued();
 					Physics.Step();
+					KillQueued();
 					StartPass();
 				}
 				deltaTime = Physics.step * timeScale;
@@ -74,8 +76,7 @@ namespace UnityEngine
 				Broadcast("OnGUI");
 				GUI.EndFrame();
 				Resume(true);
-				foreach (Object o in destroyQueue.ToArray()) Kill(o);
-				destroyQueue.Clear();
+				KillQueued();
 				if (quitRequested)
 				{
 					foreach (MonoBehaviour mb in Scripts()) Call(mb, "OnApplicationQuit", null);
@@ -212,6 +213,12 @@ namespace UnityEngine
 			}
 		}
 
+		// what was destroyed in a fixed step takes no further step
+		static void KillQueued()
+		{
+			foreach (Object o in destroyQueue.ToArray()) Kill(o);
+			destroyQueue.Clear();
+		}
 		static void Kill(Object o)
 		{
 			GameObject g = o as GameObject;

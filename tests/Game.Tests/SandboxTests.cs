@@ -31,8 +31,9 @@ public class SandboxTests : GameTest
 		foreach (string k in keys)
 		{
 			Host.Key(k);
-			Host.Frames(2);
+			Host.Frames(1);
 		}
+		Host.Frames(1);
 	}
 
 	static Vector3 ScreenAt(float x, float z) { return Camera.main.WorldToScreenPoint(new Vector3(x, 0, z)); }
@@ -79,7 +80,7 @@ public class SandboxTests : GameTest
 	{
 		Play(true);
 		Assert.Equal(4, game.wayPoints.length);
-		Assert.Equal(6, GameObject.FindGameObjectsWithTag("road").Length);
+		Assert.Equal(6, GameObject.FindGameObjectsWithTag("road").Count(g => g.name != "mesh"));
 		Vector3 end = (Vector3)game.wayPoints[3], cpu = GameObject.Find("CPU(Clone)").transform.position;
 		Assert.Equal(new[] { 41f, 15f, 41f, 15f }, new[] { end.x, end.z, cpu.x, cpu.z }.Select(v => (float)Math.Round(v, 1)));
 		Assert.NotNull(GameObject.Find("Bluetooth(Clone)"));
@@ -153,7 +154,7 @@ public class SandboxTests : GameTest
 		Assert.Equal("gameover", LastVoice());
 		Assert.Equal(1, Time.timeScale);
 		List<string> screen = Screen();
-		foreach (string line in new[] { "box: G A M E  O V E R !", "label: Strike Ensign", "label: 1", "label: $25", "label: $0", "field: Quamelin", "label: Score Saving Disabled in demo" })
+		foreach (string line in new[] { "box: G A M E  O V E R !", "label: Strike Ensign", "label: 2", "label: $25", "label: $0", "field: Quamelin", "label: Score Saving Disabled in demo" })
 			Assert.Contains(line, screen);
 		Click("Main Menu", 3);
 		Assert.NotNull(GameObject.Find("MenuGUI"));
@@ -194,7 +195,7 @@ public class SandboxTests : GameTest
 	{
 		Started();
 		game.money = 1000;
-		TowerLogic[] towers = Enumerable.Range(0, 8).Select(i => Place(i, -33 + 4.5f * i, -11)).ToArray();
+		TowerLogic[] towers = Enumerable.Range(0, 8).Select(i => Place(i, -36 + 4.5f * i, -11)).ToArray();
 		towers[5].ApplyDamage(4);
 		int money = game.money;
 		HashSet<string> seen = new HashSet<string>(), kinds = new HashSet<string> { "Missile's missile", "Laser's laser", "Flame's flame", "Gun's bullet", "Cannon's shell", "Lightning's lightning", "Health's health", "Fighter(Clone)", "Money(Clone)", "Explosion(Clone)" };
@@ -551,6 +552,7 @@ public class SandboxTests : GameTest
 	[Theory]
 	[InlineData(-37f, -26f, false)]
 	[InlineData(1f, -15f, false)]
+	[InlineData(-30f, -15f, false)]
 	[InlineData(-19f, -3f, false)]
 	[InlineData(-20f, -10f, true)]
 	public void PlacementNeedsFreeGroundOutsideTheShopCorner(float x, float z, bool built)
