@@ -8,8 +8,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> buttons = new Dictionary<string, string> {
 			{ "Zoom", "left ctrl" }, { "Game Speed Down", "[" }, { "Game Speed Up", "]" }, { "Clear Selection", "space" } };
 		internal static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
-		// Presses and releases the player asked for, applied at the start of the next frame; taps are released at its end.
-		internal static readonly List<string> pendingDown = new List<string>(), pendingUp = new List<string>(), taps = new List<string>();
+		// Presses (true) and releases the player asked for, in their order, applied at the start of the next frame; taps are
+		// released at its end.
+		internal static readonly List<KeyValuePair<string, bool>> pending = new List<KeyValuePair<string, bool>>();
+		internal static readonly List<string> taps = new List<string>();
 		internal static Vector3 mouse;
 		internal const string Mouse0 = "mouse 0";
 
@@ -25,24 +27,25 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			foreach (string k in pendingDown) if (held.Add(k)) down.Add(k);
-			foreach (string k in pendingUp) if (held.Remove(k)) up.Add(k);
-			pendingDown.Clear();
-			pendingUp.Clear();
+			foreach (KeyValuePair<string, bool> p in pending)
+				if (p.Value ? held.Add(p.Key) : held.Remove(p.Key)) (p.Value ? down : up).Add(p.Key);
+			pending.Clear();
 		}
 
 		internal static void EndFrame()
 		{
 			down.Clear();
 			up.Clear();
-			pendingUp.AddRange(taps);
+			foreach (string k in taps) Press(k, false);
 			taps.Clear();
 		}
+
+		internal static void Press(string key, bool down) { pending.Add(new KeyValuePair<string, bool>(key, down)); }
 
 		internal static void Reset()
 		{
 			held.Clear(); down.Clear(); up.Clear();
-			pendingDown.Clear(); pendingUp.Clear(); taps.Clear();
+			pending.Clear(); taps.Clear();
 			mouse = new Vector3(0, 0, 0);
 		}
 	}
