@@ -84,8 +84,9 @@ public static class Scenes
 	{
 		GameObject road = Host.MakePrefab("Gravel_Road_Straight");
 		road.tag = "road";
-		road.AddComponent<Collider>();
 		GameObject mesh = Child(road, "mesh", new Vector3(0, 0, 15.92f), new Vector3(4, 0.1f, 31.85f));
+		mesh.tag = "road";
+		mesh.AddComponent<Collider>();
 		mesh.AddComponent<Renderer>();
 		return road.transform;
 	}
