@@ -21,11 +21,10 @@ public static class Scenes
 	static void BuildStart()
 	{
 		GameObject music = new GameObject("Music");
-		music.AddComponent<AudioSource>();
 		GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
 		manager.mySkin = new GUISkin();
 		manager.audioclip = music.transform;
-		manager.track_menu = Clip("track_menu");
+		manager.track_menu = music.AddComponent<AudioSource>().clip = Clip("track_menu");
 		manager.track_game_slow = Clip("track_game_slow");
 		manager.track_game_fast = Clip("track_game_fast");
 		manager.whiteloaderbar = Image("whiteloaderbar");

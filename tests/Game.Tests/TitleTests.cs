@@ -66,13 +66,17 @@ public class TitleTests : GameTest
 	public void GameOptionsAreSavedAndShownAgainOnTheNextStart()
 	{
 		StartGame();
+		AudioSource music = Find<AudioSource>("Music");
+		Assert.True(music.isPlaying);
 		Click("Game Options", 60);
 		Assert.True(Shows("label: Music & SFX"));
 		Click("D_ARROW_R");
 		Assert.True(Shows("label: Sound Off"));
+		Assert.False(music.isPlaying);
 		Click("D_ARROW_L");
 		Click("D_ARROW_L");
 		Assert.True(Shows("label: Just Music"));
+		Assert.True(music.isPlaying);
 		Host.Slide(0.25f);
 		Host.Frames(1);
 		Click("Play Voice Over");
