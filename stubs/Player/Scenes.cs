@@ -460,7 +460,8 @@ public static class Scenes
 			GameObject enemy = Host.MakePrefab(names[i]);
 			enemy.tag = "enemy";
 			enemy.layer = EnemyLayer;
-			enemy.AddComponent<Collider>().size = new Vector3(1.5f, 3, 1.5f);
+			// wide enough that a tower's bullet, aimed where a moving enemy was, still hits it
+			enemy.AddComponent<Collider>().size = new Vector3(3, 3, 3);
 			enemy.AddComponent<Rigidbody>();
 			EnemyLogic e = enemy.AddComponent<EnemyLogic>();
 			e._name = names[i];

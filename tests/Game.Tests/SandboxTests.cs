@@ -218,6 +218,8 @@ public class SandboxTests : GameTest
 		Assert.Subset(seen, kinds);
 		Assert.Equal(money + game.enemiesDestroyed, game.money);
 		Assert.InRange(towers.Sum(t => t._kills), 1, game.enemiesDestroyed);
+		// aimed bullets and shells hit enemies on the move
+		Assert.All(new[] { towers[3], towers[4] }, t => Assert.NotEqual(0, t._kills));
 	}
 
 	[Fact]
@@ -226,7 +228,7 @@ public class SandboxTests : GameTest
 		Started();
 		game.money = 100;
 		// Health towers that do not heal: one where missiles come round the corner, one that turrets face head-on
-		TowerLogic[] towers = { Place(6, 6, -15), Place(6, 36, 19) };
+		TowerLogic[] towers = { Place(6, 6, -15), Place(6, 30, 19) };
 		foreach (TowerLogic t in towers)
 		{
 			t._rate = 1000;
