@@ -106,6 +106,8 @@ public class LevelBuilderGUI : MonoBehaviour {
 			newLevel.lVersion = GameManager.levelversion;
 			newLevel.lOwner = GameManager.uname;
 			newLevel.lSerial = PlayerPrefs.GetString("userid");
+			// played at the size the editor shows it
+			newLevel.lZoom = (int)Camera.main.orthographicSize;
 			GameManager.s3Levels.Add(newLevel);
 			GameManager.levelToEdit = GameManager.s3Levels.Count - 1;
 		}

@@ -206,7 +206,21 @@ public class LevelBuilderTests : GameTest
 			Click("D_SEL_R", 2);
 		Assert.True(Shows("label: S3: My Circuit"));
 		Click("D_BOX_SQUARE_W", 40);
-		Assert.Equal(4, Find<GameLogic>("_GameLogic").wayPoints.length);
+		GameLogic game = Find<GameLogic>("_GameLogic");
+		Assert.Equal(4, game.wayPoints.length);
+		// and a tower bought there stands under the pointer
+		Click("firstStart");
+		for (int i = 0; i < 500 && !game.gameStarted; i++)
+			Host.Frames(1);
+		for (int i = 0; i < 3; i++)
+			Click("TOWER_BUTTON_RIGHT");
+		Click("TOWER_BUTTON");
+		Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(-8, 0, 4));
+		Host.Mouse(s.x - 5, s.y - 26);
+		Host.Frames(2);
+		Press();
+		Vector3 at = GameObject.Find("Gun(Clone)").transform.position;
+		Assert.Equal(new[] { -8f, 4f }, new[] { Mathf.Round(at.x), Mathf.Round(at.z) });
 	}
 
 	[Fact]
