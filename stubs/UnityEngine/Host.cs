@@ -331,9 +331,15 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
 		public static void Quit() { Host.quitRequested = true; }
 		public static bool isEditor { get { return false; } }
+		// the machine's desktop player, or the platform that PLAYER_PLATFORM names (WindowsWebPlayer for the web player)
 		public static RuntimePlatform platform
 		{
-			get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
+			get
+			{
+				RuntimePlatform named;
+				if (Enum.TryParse(Environment.GetEnvironmentVariable("PLAYER_PLATFORM"), out named)) return named;
+				return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+			}
 		}
 		public static bool runInBackground { get; set; }
 	}

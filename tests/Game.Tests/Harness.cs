@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
 		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		Environment.SetEnvironmentVariable("PLAYER_PLATFORM", null);
 		Reset();
 	}
 

@@ -248,6 +248,18 @@ public class ServerTests : GameTest
 		Assert.Equal("127.0.0.1", GameManager.myIP);
 	}
 
+	[Fact]
+	public void AWebPlayerStartTakesItsAddressFromTheServerAndOffersNoQuit()
+	{
+		Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "WindowsWebPlayer");
+		GameManager.Demo = false;
+		StartGame();
+		Host.Frames(100);
+		Assert.Equal("127.0.0.1", GameManager.myIP);
+		Assert.True(Shows("button: Instructions"));
+		Assert.DoesNotContain("button: Quit", Screen());
+	}
+
 	// rules
 
 	[Fact]
