@@ -272,9 +272,8 @@ public class GameManager: MonoBehaviour
 			// received levelcount
 			int new_onlineLevelNum;
 			int new_onlineLevelNum_own = 0;
-			if(levelcount_data.data != null)
+			if(levelcount_data.data != null && int.TryParse(levelcount_data.data, out new_onlineLevelNum))
 			{
-				new_onlineLevelNum = int.Parse(levelcount_data.data);
 				if(myLevels == "no")
 				{
 					// not mine

@@ -2,7 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +13,7 @@ using Xunit;
 public class ServerTests : GameTest
 {
 	readonly GameServer server = new GameServer(0, "N/A");
+	HttpListener other;
 
 	public ServerTests()
 	{
@@ -21,12 +25,30 @@ public class ServerTests : GameTest
 	public override void Dispose()
 	{
 		server.Stop();
+		if (other != null)
+			other.Close();
 		base.Dispose();
 	}
 
 	static void Serve(int port) { Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port); }
 
 	static void Down() { Serve(GameServer.FreePort()); }
+
+	// a server that answers every request with the same text
+	void Answer(string text)
+	{
+		int port = GameServer.FreePort();
+		other = new HttpListener();
+		other.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		other.Start();
+		new Thread(() =>
+		{
+			byte[] b = Encoding.UTF8.GetBytes(text);
+			try { while (true) { HttpListenerContext c = other.GetContext(); c.Response.OutputStream.Write(b, 0, b.Length); c.Response.Close(); } }
+			catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		Serve(port);
+	}
 
 	// a form posted as the game posts it
 	static string Post(string page, params string[] fields)
@@ -258,6 +280,18 @@ public class ServerTests : GameTest
 		Assert.Equal("127.0.0.1", GameManager.myIP);
 		Assert.True(Shows("button: Instructions"));
 		Assert.DoesNotContain("button: Quit", Screen());
+	}
+
+	[Fact]
+	public void AWebPlayerStartGoesOnToTheTitleWhenTheLevelCountIsNoNumber()
+	{
+		Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "WindowsWebPlayer");
+		GameManager.Demo = false;
+		Answer("<html>Server Error</html>");
+		StartGame();
+		Host.Frames(100);
+		Assert.Empty(GameManager.s3Levels);
+		Assert.True(Shows("button: Instructions"));
 	}
 
 	// rules
