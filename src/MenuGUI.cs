@@ -542,10 +542,10 @@ public class MenuGUI : MonoBehaviour
 					GameManager.levelToEdit = -1;
 					StartCoroutine_Auto(gotoLevel("levelbuilder"));
 				}
-				// The edit, share and remove controls below index s3Levels[levelToPlay] without
-				// the Count check the carousel uses, so they rely on the list holding at least one
-				// level.
-				if (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lSerial"), PlayerPrefs.GetString("userid")) || GameManager.iWoz == "WebPlayer" || GameManager.Demo)
+				// The edit, share and remove controls below index s3Levels[levelToPlay], so each
+				// first checks, as the carousel does, that the list holds a level; with none they
+				// show disabled.
+				if (GameManager.s3Levels.Count == 0 || !RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lSerial"), PlayerPrefs.GetString("userid")) || GameManager.iWoz == "WebPlayer" || GameManager.Demo)
 				{
 					GUI.enabled = false;
 				}
@@ -558,7 +558,7 @@ public class MenuGUI : MonoBehaviour
 					GameManager.levelToEdit = GameManager.levelToPlay;
 					StartCoroutine_Auto(gotoLevel("levelbuilder"));
 				}
-				if (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lSerial"), PlayerPrefs.GetString("userid")) || GameManager.iWoz == "WebPlayer" || GameManager.Demo)
+				if (GameManager.s3Levels.Count == 0 || !RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lSerial"), PlayerPrefs.GetString("userid")) || GameManager.iWoz == "WebPlayer" || GameManager.Demo)
 				{
 					GUI.enabled = false;
 				}
@@ -566,7 +566,7 @@ public class MenuGUI : MonoBehaviour
 				// clickable for the player's own levels outside the web player and demo. An
 				// lUploaded of 0 offers sharing ("plus"); any other value offers unsharing
 				// ("minus").
-				if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lUploaded"), 0))
+				if (GameManager.s3Levels.Count == 0 || RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lUploaded"), 0))
 				{
 					if (GUILayout.Button("Share This Level", GUILayout.Width(160f), GUILayout.Height(30f)))
 					{
@@ -603,7 +603,7 @@ public class MenuGUI : MonoBehaviour
 				GUI.enabled = true;
 				// Removing is disabled for the player's own levels and for "Quamelin" levels, so
 				// only other players' levels held as favourites can be removed.
-				if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lSerial"), PlayerPrefs.GetString("userid")) || RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lOwner"), "Quamelin") || GameManager.iWoz == "WebPlayer" || GameManager.Demo)
+				if (GameManager.s3Levels.Count == 0 || RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lSerial"), PlayerPrefs.GetString("userid")) || RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lOwner"), "Quamelin") || GameManager.iWoz == "WebPlayer" || GameManager.Demo)
 				{
 					GUI.enabled = false;
 				}
@@ -611,14 +611,14 @@ public class MenuGUI : MonoBehaviour
 				{
 					GUI.enabled = true;
 				}
-				if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lFav"), 1))
+				if (GameManager.s3Levels.Count > 0 && RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lFav"), 1))
 				{
 					if (GUILayout.Button("Remove User Level", GUILayout.Width(160f), GUILayout.Height(30f)))
 					{
 						GameManager.instance.StartCoroutine_Auto(GameManager.instance.doFavourites(RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lID")), "minus", GameManager.levelToPlay));
 					}
 				}
-				else if (!RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lFav"), 1))
+				else if (GameManager.s3Levels.Count == 0 || !RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay], "lFav"), 1))
 				{
 					GUI.enabled = false;
 					if (GUILayout.Button("Remove User Level", GUILayout.Width(160f), GUILayout.Height(30f)))

@@ -283,6 +283,20 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
+	public void AWebPlayerStartWithNoLevelsShowsTheWholeTitle()
+	{
+		Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "WindowsWebPlayer");
+		GameManager.Demo = false;
+		StartGame();
+		Host.Frames(100);
+		Assert.Empty(GameManager.s3Levels);
+		Assert.True(Shows("label: There are no levels!"));
+		Assert.True(Shows("button: Edit This Level [disabled]"));
+		Assert.True(Shows("button: Share This Level [disabled]"));
+		Assert.True(Shows("button: Remove User Level [disabled]"));
+	}
+
+	[Fact]
 	public void AWebPlayerStartGoesOnToTheTitleWhenTheLevelCountIsNoNumber()
 	{
 		Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "WindowsWebPlayer");
