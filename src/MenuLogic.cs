@@ -41,10 +41,10 @@ public class MenuLogic : MonoBehaviour
     public virtual void Awake()
     {
         Time.timeScale = 1f;
-        if (GameManager.levelToPlay > -1)
+        myCamera = GameObject.FindWithTag("boardCamera").camera;
+        selectedLevel = GameManager.levelToPlay;
+        if (GameManager.levelToPlay > -1 && GameManager.levelToPlay < GameManager.s3Levels.Count)
         {
-            myCamera = GameObject.FindWithTag("boardCamera").camera;
-            selectedLevel = GameManager.levelToPlay;
             showLevel();
         }
     }

@@ -41,6 +41,19 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
+	public void WithNoLevelSelectedThePreviewWaitsAndIsBuiltOnceOneIs()
+	{
+		StartGame();
+		GameManager.levelToPlay = -1;
+		Load("_Title");
+		MenuLogic menu = Find<MenuLogic>("_MenuLogic");
+		GameManager.levelToPlay = 1;
+		Host.Frames(2);
+		Assert.Equal(GameManager.camBounds, menu.myCamera.orthographicSize);
+		Assert.Equal(4, Children(menu.roadElementParentC).Length);
+	}
+
+	[Fact]
 	public void InstructionsHaveThreePagesWithTheGameAndEditorKeys()
 	{
 		StartGame();
