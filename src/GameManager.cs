@@ -631,7 +631,7 @@ public class GameManager: MonoBehaviour
 		
 		for(int i = 0; i < badwords.length; i++)
 		{
-			if (word.IndexOf((string)badwords[i]) > -1)
+			if (word.ToLower().IndexOf(((string)badwords[i]).ToLower()) > -1)
 			   return false;
 		}
 		return true;

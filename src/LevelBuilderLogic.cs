@@ -316,9 +316,9 @@ public class LevelBuilderLogic : MonoBehaviour {
 	"cock "," cock"," fuk"," fuc","fuk ","fuc ","poobum"," arse","FUCK","FUCK BUSH","Bitch"};
 
 		for(int x=0;x<disallowed.Length;x++) {
-			// The match is case-sensitive and looks for substrings, so words that only contain a
+			// The match ignores case and looks for substrings, so words that only contain a
 			// listed entry are rejected too.
-			if(word.IndexOf(disallowed[x]) > -1) return false;
+			if(word.ToLower().IndexOf(disallowed[x].ToLower()) > -1) return false;
 		}
 		
 		return true;

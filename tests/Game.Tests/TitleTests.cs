@@ -163,13 +163,13 @@ public class TitleTests : GameTest
 	{
 		GameManager manager = new GameObject("m").AddComponent<GameManager>();
 		LevelBuilderLogic builder = new GameObject("b").AddComponent<LevelBuilderLogic>();
-		foreach (string name in new[] { "my shit level", "Bitch", "arse about" })
+		foreach (string name in new[] { "my shit level", "Bitch", "arse about", "SHIT" })
 		{
 			Assert.False(manager.checkBadnames(name));
 			Assert.False(builder.checkBadnames(name));
 		}
-		// the match is case-sensitive and " bum" needs its leading space
-		foreach (string name in new[] { "Circuit Nine", "SHIT", "bumpy" })
+		// " bum" needs its leading space
+		foreach (string name in new[] { "Circuit Nine", "bumpy" })
 		{
 			Assert.True(manager.checkBadnames(name));
 			Assert.True(builder.checkBadnames(name));
