@@ -137,7 +137,7 @@ public class GameManager: MonoBehaviour
 			opt_loaduserlevels = (PlayerPrefs.GetInt("opt_loaduserlevels", 1)==0)?false:true;
 			opt_filterHS = (PlayerPrefs.GetInt("opt_filterHS", 0)==0)?false:true;
 			opt_firstPlay = (PlayerPrefs.GetInt("opt_firstPlay", 1)==0)?false:true;
-			opt_low_spec = (PlayerPrefs.GetInt("opt_low_spec", 0)==0)?false:true;
+			opt_low_spec = (PlayerPrefs.GetInt("opt_low_spec", opt_low_spec?1:0)==0)?false:true;
 			if(opt_firstPlay)
 				firstPlay = true;
 			else
