@@ -281,9 +281,9 @@ public class LevelBuilderLogic : MonoBehaviour {
 		
 
 		
-		// Progress is polled every frame, and the status counter creeps toward 100 so the save
+		// Completion is polled every frame, and the status counter creeps toward 100 so the save
 		// display keeps moving.
-		while (imageUpload.progress < 1) {
+		while (!imageUpload.isDone) {
 			yield return null;
 			if(numSaveStatus < 100) numSaveStatus++;
 		}
