@@ -196,9 +196,11 @@ public class LevelBuilderLogic : MonoBehaviour {
 			Texture2D tex = new Texture2D(width,height,TextureFormat.RGB24,false);
 			tex.ReadPixels(new Rect(0,0,width,height),0,0);
 			tex.Apply();
-			Byte[] pngdata = TextureResize(tex,160,120,true).EncodeToPNG();
+			Texture2D thumb = TextureResize(tex,160,120,true);
+			Byte[] pngdata = thumb.EncodeToPNG();
 			
 			Destroy(tex);
+			Destroy(thumb);
 			
 			showSaveStatus = true;
 			
