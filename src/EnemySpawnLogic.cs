@@ -37,9 +37,9 @@ public class EnemySpawnLogic : MonoBehaviour
 		nextEnemyCounter = GameLogic.nextEnemyCounter;
 		nextEnemyTime = GameLogic.nextEnemyTime;
 		mySpawnNumber = GameLogic.numEnemySpawners;
-		// Needs more than two waypoints to face along the first segment; otherwise enemies spawn
+		// Needs at least two waypoints to face along the first segment; otherwise enemies spawn
 		// facing the default rotation.
-		if (GameLogic.wayPoints.Count > 2)
+		if (GameLogic.wayPoints.Count > 1)
 		{
 			lookdir = Quaternion.LookRotation((Vector3)RuntimeServices.InvokeBinaryOperator("op_Subtraction", GameLogic.wayPoints[1], GameLogic.wayPoints[0]));
 		}

@@ -134,9 +134,9 @@ public class GameLogic : MonoBehaviour
 				}
 			}
 
-			// Waypoint data is only read when it holds more than two entries; each valid entry is
+			// Waypoint data is only read when it holds at least two entries; each valid entry is
 			// "x,z" with y fixed at 1.
-			if(lWaypoints.Length>2) {
+			if(lWaypoints.Length>1) {
 		
 				for(int wPos=0;wPos<lWaypoints.Length;wPos++) {
 					string[] locWP=lWaypoints[wPos].Split(',');

@@ -385,6 +385,17 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void ALevelOfTwoWaypointsIsBuilt()
+	{
+		StartGame();
+		GameManager.s3Levels[0].lWaypoints = "-20,0|20,0";
+		Load("_Sandbox");
+		game = Find<GameLogic>("_GameLogic");
+		Assert.Equal(2, game.wayPoints.length);
+		Assert.Equal(((Vector3)game.wayPoints[1]).x, GameObject.Find("CPU(Clone)").transform.position.x, 2);
+	}
+
+	[Fact]
 	public void ShotTimerAndTargets()
 	{
 		TowerLogic gun = Tower(3, 0, 0);
