@@ -12,8 +12,6 @@ public class lightMover : MonoBehaviour
 
   public lightMover ()
   {
-    // The timer is never set back to zero, so after one full cycle the setting branch runs again
-    // as soon as the reset ends.
     this.myTimeCounter = 0.0f;
     this.canGo = true;
   }
@@ -91,6 +89,7 @@ public class lightMover : MonoBehaviour
     Quaternion wantedRotation = this.transform.localRotation;
     wantedRotation.x = rotationAmount;
     this.transform.localRotation = wantedRotation;
+    this.myTimeCounter = 0.0f;
     this.canGo = true;
   }
 

@@ -396,6 +396,17 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void TheLightComesBackOnAfterItsReset()
+	{
+		Tower(3, 0, 0);
+		lightMover sun = Find<lightMover>("Light");
+		sun.myTimeCounter = 760;
+		sun.myLight.intensity = 0;
+		Host.Frames(120);
+		Assert.True(sun.myLight.intensity > 0);
+	}
+
+	[Fact]
 	public void ShotTimerAndTargets()
 	{
 		TowerLogic gun = Tower(3, 0, 0);
