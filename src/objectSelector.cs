@@ -30,7 +30,7 @@ public class ObjectSelector : MonoBehaviour
       if (this.GameLogic.guiHover != string.Empty)
         canClick = false;
       // The TowerLogic of the item being placed is looked up only once and cached until
-      // newItemLogic is cleared.
+      // newItemLogic is cleared when placement ends.
       if ((bool) this.GameLogic.myNewItem && !Boo.Lang.Runtime.RuntimeServices.ToBool(newItemLogic))
       {
         newItemLogic = this.GameLogic.myNewItem.GetComponent("TowerLogic");
@@ -60,6 +60,7 @@ public class ObjectSelector : MonoBehaviour
       }
       if (!(bool) this.GameLogic.myNewItem)
       {
+        newItemLogic = null;
         // Restores the cursor and hides the preview once, after placement ends or is cleared.
         if (!Screen.showCursor)
         {

@@ -191,6 +191,19 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void ATowerPickedAfterAnotherHasItsOwnCostAndRadius()
+	{
+		Started();
+		Click("TOWER_BUTTON");
+		Keys("space");
+		game.money = 15;
+		TowerLogic gun = Place(3, -20, -10);
+		Assert.Equal("Gun", gun._name);
+		Assert.Equal(5, game.money);
+		Assert.Equal(8 / 5.9f, Find<ObjectSelector>("_ObjectSelector").newradius.localScale.x, 4);
+	}
+
+	[Fact]
 	public void EachTowerFightsItsOwnWayAndKillsPayTheWave()
 	{
 		Started();
