@@ -180,14 +180,14 @@ public class ObjectSelector : MonoBehaviour
       // Only spawns if the downward ray hits an object whose name contains "Ground".
       if (Physics.Raycast(this.transform.position, Vector3.down, out hitInfo) && hitInfo.transform.name.IndexOf("Ground") > -1)
       {
-        UnityEngine.Object.Instantiate((UnityEngine.Object) this.GameLogic.myNewItem, hitInfo.point, Quaternion.identity);
-        this.itemLogic = this.GameLogic.myNewItem.GetComponent("TowerLogic");
+        Transform newTower = (Transform) UnityEngine.Object.Instantiate((UnityEngine.Object) this.GameLogic.myNewItem, hitInfo.point, Quaternion.identity);
+        this.itemLogic = newTower.GetComponent("TowerLogic");
         this.GameLogic.money = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", this.GameLogic.money, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost")));
         this.GameLogic.spent = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.GameLogic.spent, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost")));
         this.GameLogic.numTowers = checked (this.GameLogic.numTowers + 1);
         this.GameLogic.numTowersAll = checked (this.GameLogic.numTowersAll + 1);
         this.GameLogic.numTowersD = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.GameLogic.numTowersD, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost")));
-        // Sets _value on the TowerLogic of the myNewItem prefab, not on the instance just created.
+        // Sets _value on the TowerLogic of the instance just created.
         Boo.Lang.Runtime.RuntimeServices.SetProperty(this.itemLogic, "_value", Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost"));
         // Placement mode ends when the remaining money cannot pay for another copy.
         if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", this.GameLogic.money, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost"))))
