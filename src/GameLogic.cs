@@ -333,9 +333,9 @@ public class GameLogic : MonoBehaviour
 			amZooming=!amZooming;
 		}
 		
-			// Speed changes are blocked while the quit prompt is open, because they would
-			// overwrite its timeScale of 0.
-			if(!GameManager.wanttoquit) {
+			// Speed changes are blocked while the quit prompt, the pause or the rank screen is open,
+			// because they would overwrite its timeScale of 0.
+			if(!GameManager.wanttoquit && !gamePause && !gameStage) {
 			if(Input.GetButtonDown("Game Speed Down")) {
 				// The speed multiplier stays between 1 and 6.
 				if(gameTimeMultiplyer>1)
