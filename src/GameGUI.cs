@@ -425,12 +425,12 @@ public class GameGUI : MonoBehaviour {
 				GUILayout.BeginHorizontal();
 				GUILayout.FlexibleSpace();
 				// Continue Game appears only when the summary was opened by quitting. It reopens
-				// play at the chosen speed.
+				// play at the chosen speed, or still paused if it was.
 				if (  (GameManager.wanttoquit == true)  &&  (GUILayout.Button("Continue Game", GUILayout.Width(180)))  )				{
 					GameLogic.gameScore  =  0 ; 
 					GameLogic.gameOver  =  false ; 
 					GameManager.wanttoquit  =  false ; 
-					Time.timeScale  =  GameLogic.gameTimeMultiplyer ; 
+					Time.timeScale  =  GameLogic.gamePause ? 0 : GameLogic.gameTimeMultiplyer ; 
 				}
 				GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal();

@@ -354,8 +354,8 @@ public class GameLogic : MonoBehaviour
 			GameManager.wanttoquit=!GameManager.wanttoquit;
 			
 			// Quitting before the countdown finishes goes straight back to the title. During play
-			// it only ends the round, and pressing escape again resumes it and clears the score
-			// state.
+			// it only ends the round, and pressing escape again resumes it, still paused if it was,
+			// and clears the score state.
 			if(GameManager.wanttoquit) {
 				Time.timeScale=0;
 				if(!gameStarted) {
@@ -369,7 +369,7 @@ public class GameLogic : MonoBehaviour
 				}
 			} else {	
 				
-				Time.timeScale=gameTimeMultiplyer;
+				Time.timeScale=gamePause ? 0 : gameTimeMultiplyer;
 				gameOver=false;
 				gameScore=0;
 			}
