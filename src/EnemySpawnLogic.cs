@@ -134,6 +134,7 @@ public class EnemySpawnLogic : MonoBehaviour
 		{
 			itemToSpawn = enemyObjectsLow[0];
 		}
+		GameObject spawnItem = itemToSpawn;
 		object follow = UnityEngine.Object.Instantiate(enemyFollow, transform.position, Quaternion.identity);
 		RuntimeServices.SetProperty(follow, "name", "EnemyFollow");
 		object followlogic = UnityRuntimeServices.Invoke(follow, "GetComponent", new object[]{"EnemyMoveLogic"}, typeof(MonoBehaviour));
@@ -155,8 +156,8 @@ public class EnemySpawnLogic : MonoBehaviour
 			audio.Play();
 		}
 		yield return new WaitForSeconds(0.2f);
-		object enemy = UnityEngine.Object.Instantiate(itemToSpawn, transform.position, lookdir);
-		RuntimeServices.SetProperty(enemy, "name", RuntimeServices.op_Addition(RuntimeServices.op_Addition(itemToSpawn.name, "-"), GameLogic.enemyNum));
+		object enemy = UnityEngine.Object.Instantiate(spawnItem, transform.position, lookdir);
+		RuntimeServices.SetProperty(enemy, "name", RuntimeServices.op_Addition(RuntimeServices.op_Addition(spawnItem.name, "-"), GameLogic.enemyNum));
 		object enemylogic = UnityRuntimeServices.Invoke(enemy, "GetComponent", new object[]{"EnemyLogic"}, typeof(MonoBehaviour));
 		RuntimeServices.SetProperty(enemylogic, "target", RuntimeServices.GetProperty(follow, "transform"));
 		// Must be set before the enemy's Start runs, or its health becomes zero.
