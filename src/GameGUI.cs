@@ -188,7 +188,7 @@ public class GameGUI : MonoBehaviour {
 				// spawning particles.
 				if (  ( coin.fader  <  0.05f )  )				{
 					coin.trail.GetComponent<ParticleEmitter>().emit  =  false ; 
-					(( System.Collections.IList )GameLogic.monies).RemoveAt((int)(i)) ; 
+					(( System.Collections.IList )GameLogic.monies).RemoveAt((int)(i--)) ; 
 				}
 			}
 			// During first play both lines can add deltaTime in the same step, so the HUD fades in
