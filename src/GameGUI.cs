@@ -188,7 +188,7 @@ public class GameGUI : MonoBehaviour {
 				// spawning particles.
 				if (  ( coin.fader  <  0.05f )  )				{
 					coin.trail.GetComponent<ParticleEmitter>().emit  =  false ; 
-					(( System.Collections.IList )GameLogic.monies).RemoveAt((int)(i)) ; 
+					(( System.Collections.IList )GameLogic.monies).RemoveAt((int)(i--)) ; 
 				}
 			}
 			// During first play both lines can add deltaTime in the same step, so the HUD fades in
@@ -425,12 +425,12 @@ public class GameGUI : MonoBehaviour {
 				GUILayout.BeginHorizontal();
 				GUILayout.FlexibleSpace();
 				// Continue Game appears only when the summary was opened by quitting. It reopens
-				// play at the chosen speed.
+				// play at the chosen speed, or still paused if it was.
 				if (  (GameManager.wanttoquit == true)  &&  (GUILayout.Button("Continue Game", GUILayout.Width(180)))  )				{
 					GameLogic.gameScore  =  0 ; 
 					GameLogic.gameOver  =  false ; 
 					GameManager.wanttoquit  =  false ; 
-					Time.timeScale  =  GameLogic.gameTimeMultiplyer ; 
+					Time.timeScale  =  GameLogic.gamePause ? 0 : GameLogic.gameTimeMultiplyer ; 
 				}
 				GUILayout.FlexibleSpace();
 				GUILayout.EndHorizontal();

@@ -134,9 +134,9 @@ public class GameLogic : MonoBehaviour
 				}
 			}
 
-			// Waypoint data is only read when it holds more than two entries; each valid entry is
+			// Waypoint data is only read when it holds at least two entries; each valid entry is
 			// "x,z" with y fixed at 1.
-			if(lWaypoints.Length>2) {
+			if(lWaypoints.Length>1) {
 		
 				for(int wPos=0;wPos<lWaypoints.Length;wPos++) {
 					string[] locWP=lWaypoints[wPos].Split(',');
@@ -333,9 +333,9 @@ public class GameLogic : MonoBehaviour
 			amZooming=!amZooming;
 		}
 		
-			// Speed changes are blocked while the quit prompt is open, because they would
-			// overwrite its timeScale of 0.
-			if(!GameManager.wanttoquit) {
+			// Speed changes are blocked while the quit prompt, the pause or the rank screen is open,
+			// because they would overwrite its timeScale of 0.
+			if(!GameManager.wanttoquit && !gamePause && !gameStage) {
 			if(Input.GetButtonDown("Game Speed Down")) {
 				// The speed multiplier stays between 1 and 6.
 				if(gameTimeMultiplyer>1)
@@ -354,8 +354,8 @@ public class GameLogic : MonoBehaviour
 			GameManager.wanttoquit=!GameManager.wanttoquit;
 			
 			// Quitting before the countdown finishes goes straight back to the title. During play
-			// it only ends the round, and pressing escape again resumes it and clears the score
-			// state.
+			// it only ends the round, and pressing escape again resumes it, still paused if it was,
+			// and clears the score state.
 			if(GameManager.wanttoquit) {
 				Time.timeScale=0;
 				if(!gameStarted) {
@@ -369,7 +369,7 @@ public class GameLogic : MonoBehaviour
 				}
 			} else {	
 				
-				Time.timeScale=gameTimeMultiplyer;
+				Time.timeScale=gamePause ? 0 : gameTimeMultiplyer;
 				gameOver=false;
 				gameScore=0;
 			}

@@ -191,6 +191,19 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void ATowerPickedAfterAnotherHasItsOwnCostAndRadius()
+	{
+		Started();
+		Click("TOWER_BUTTON");
+		Keys("space");
+		game.money = 15;
+		TowerLogic gun = Place(3, -20, -10);
+		Assert.Equal("Gun", gun._name);
+		Assert.Equal(5, game.money);
+		Assert.Equal(8 / 5.9f, Find<ObjectSelector>("_ObjectSelector").newradius.localScale.x, 4);
+	}
+
+	[Fact]
 	public void EachTowerFightsItsOwnWayAndKillsPayTheWave()
 	{
 		Started();
@@ -382,6 +395,28 @@ public class SandboxTests : GameTest
 		g.AddComponent<Collider>();
 		g.transform.position = new Vector3(x, 0, z);
 		return g.transform;
+	}
+
+	[Fact]
+	public void ALevelOfTwoWaypointsIsBuilt()
+	{
+		StartGame();
+		GameManager.s3Levels[0].lWaypoints = "-20,0|20,0";
+		Load("_Sandbox");
+		game = Find<GameLogic>("_GameLogic");
+		Assert.Equal(2, game.wayPoints.length);
+		Assert.Equal(((Vector3)game.wayPoints[1]).x, GameObject.Find("CPU(Clone)").transform.position.x, 2);
+	}
+
+	[Fact]
+	public void TheLightComesBackOnAfterItsReset()
+	{
+		Tower(3, 0, 0);
+		lightMover sun = Find<lightMover>("Light");
+		sun.myTimeCounter = 760;
+		sun.myLight.intensity = 0;
+		Host.Frames(120);
+		Assert.True(sun.myLight.intensity > 0);
 	}
 
 	[Fact]
