@@ -60,10 +60,9 @@ public class MissileLogic : MonoBehaviour
 				rigidbody.position = levelPos;
 				myLife += Time.deltaTime;
 			} else {
-				// On low frame rate an expired missile is left as it is rather than spawn an
-				// explosion.
-				if(GameManager.opt_visualfx && System.Convert.ToInt32(GameManager.instance.fps) < GameManager.fps_threshold) return;
-				Instantiate(myExplosion, transform.position, Quaternion.identity);
+				// On low frame rate an expired missile goes without spawning an explosion.
+				if(!(GameManager.opt_visualfx && System.Convert.ToInt32(GameManager.instance.fps) < GameManager.fps_threshold))
+					Instantiate(myExplosion, transform.position, Quaternion.identity);
 				myExhaust.emit = false;
 				// waitForParticles removes the rigidbody, so the outer check stops this branch
 				// from starting the coroutine again.

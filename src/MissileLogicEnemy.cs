@@ -99,14 +99,15 @@ public class MissileLogicEnemy : MonoBehaviour
 			}
 			else
 			{
-				// Without visual effects the expired missile is neither exploded nor destroyed
-				// here.
+				// Without visual effects the expired missile is destroyed without an explosion.
 				if (GameManager.opt_visualfx)
 				{
 					UnityEngine.Object.Instantiate(this.myExplosion, this.transform.position, Quaternion.identity);
 					this.myExhaust.emit = false;
 					missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
 				}
+				else
+					missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
 			}
 	}
 

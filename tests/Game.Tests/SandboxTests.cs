@@ -432,6 +432,22 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void AnExpiredMissileGoesAtALowFrameRateOrWithoutEffects()
+	{
+		Transform missile = Tower(0, 30, 30)._myProjectile, enemyMissile = game.enemySpawner.GetComponent<EnemySpawnLogic>().enemyObjects[1].GetComponent<EnemyLogic>().myProjectile;
+		Time.timeScale = 6;
+		GameManager.fps_threshold = 60;
+		// a tower's missile at a low frame rate, then an enemy's with effects off
+		foreach (Transform prefab in new[] { missile, enemyMissile })
+		{
+			Transform shot = (Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(-30, 0.8f, 20), Quaternion.identity);
+			Host.Frames(30);
+			Assert.False(shot);
+			GameManager.opt_visualfx = false;
+		}
+	}
+
+	[Fact]
 	public void UpgradesSpendTheCostAtTheirPointerAndKeysNeedFunds()
 	{
 		TowerLogic gun = Tower(3, 0, 0);
