@@ -40,7 +40,7 @@ public class MissileLogic : MonoBehaviour
 	}
 	
 	public void  FixedUpdate (){
-		if(rigidbody){
+		if(rigidbody && renderer.enabled){
 			if(myLife < myLifeSpan){
 				Quaternion lookRotation = new Quaternion();
 				if(myTarget){
@@ -64,7 +64,7 @@ public class MissileLogic : MonoBehaviour
 				if(!(GameManager.opt_visualfx && System.Convert.ToInt32(GameManager.instance.fps) < GameManager.fps_threshold))
 					Instantiate(myExplosion, transform.position, Quaternion.identity);
 				myExhaust.emit = false;
-				// waitForParticles removes the rigidbody, so the outer check stops this branch
+				// waitForParticles hides the missile at once, so the outer check stops this branch
 				// from starting the coroutine again.
 				StartCoroutine_Auto(waitForParticles());
 			}

@@ -64,9 +64,9 @@ public class MissileLogicEnemy : MonoBehaviour
 		MissileLogicEnemy missileLogicEnemy = this;
 		Vector3 vector;
 		Quaternion quaternion = default(Quaternion);
-		// Skipped once waitForParticles has destroyed the rigidbody, so expiry handling is not
-		// repeated.
-		if (this.rigidbody)
+		// Skipped once waitForParticles has hidden the missile (its rigidbody goes only at the end
+		// of the frame), so expiry handling is not repeated.
+		if (this.rigidbody && this.renderer.enabled)
 			if (this.myLife < this.myLifeSpan)
 			{
 				if (myTarget)
