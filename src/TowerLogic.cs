@@ -302,6 +302,7 @@ public class TowerLogic : MonoBehaviour {
 		// Clamped after adding, so a heal never lifts health above the starting value.
 		if(_health > _starthealth) _health = _starthealth;
 		myHealthValue = (int)(Mathf.Round(UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth) * 10) - 1);
+		if(myHealthValue < 1) myHealthValue = 0;
 		if(mySmoke.emit) mySmoke.emit = false;
 		myHealthAlpha = (10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f + 0.2f;
 	}

@@ -432,6 +432,18 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void AHealFromNothingKeepsTheHealthBarInRange()
+	{
+		TowerLogic health = Tower(6, 0, 0), gun = Tower(3, 3, 0);
+		Time.timeScale = 0;
+		gun.ApplyDamage(100);
+		health.healTowers(4);
+		Assert.Equal(new[] { 4, 0 }, new[] { gun._health, gun.myHealthValue });
+		Host.Frames(1);
+		Assert.True(Shows("image: towerHealth0"));
+	}
+
+	[Fact]
 	public void AnExpiredMissileGoesAtALowFrameRateOrWithoutEffects()
 	{
 		Transform missile = Tower(0, 30, 30)._myProjectile, enemyMissile = game.enemySpawner.GetComponent<EnemySpawnLogic>().enemyObjects[1].GetComponent<EnemyLogic>().myProjectile;
