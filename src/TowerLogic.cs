@@ -411,9 +411,9 @@ public class TowerLogic : MonoBehaviour {
 		if(fighterLaunch.Length > 0)
 		{
 			if(GameManager.instance.can_sfx()) audio.Play();
-			// The int overload of Random.Range excludes its upper bound, so with this -1 the last
-			// launch point is never picked, and with one point index 0 is used.
-			var myStart = fighterLaunch[Random.Range(0, fighterLaunch.Length - 1)].transform.position;
+			// The int overload of Random.Range excludes its upper bound, so any launch point can
+			// be picked.
+			var myStart = fighterLaunch[Random.Range(0, fighterLaunch.Length)].transform.position;
 			// Fighters head toward the vertical axis through the world origin at their own height.
 			var myDir =  new Vector3(0, myStart.y, 0) - myStart;
 			var myDirR = Quaternion.LookRotation(myDir);
