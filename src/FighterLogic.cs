@@ -72,7 +72,7 @@ public class FighterLogic : MonoBehaviour
 							audio.Play();
 						}
 					}
-				} else { myTarget = null; }
+				}
 			} else {
 				// Targets are only sought during the first 3 seconds of flight; after that an
 				// untargeted fighter heads for a launch pad.
@@ -107,9 +107,9 @@ public class FighterLogic : MonoBehaviour
 		if(!goingHome){
 			GameObject[] animals = GameObject.FindGameObjectsWithTag("fighterLaunch");
 			if(animals.Length > 0){
-				// goingHome makes the next FixedUpdate drop this target, so a fighter heading home
-				// stops tracking and flies on until it collides or times out.
-				myTarget = animals[(int)(Random.Range(myFighterNum,animals.Length-1))].transform;
+				// A fighter number past the launch pads falls back to the full range, as in
+				// findTargets; goingHome then stops the shooting while it turns toward the pad.
+				myTarget = animals[(int)(Random.Range(myFighterNum < animals.Length ? myFighterNum : 0,animals.Length))].transform;
 				if(myTarget){ goingHome = true; }
 			}
 		}

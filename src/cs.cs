@@ -87,8 +87,6 @@ public class cs : MonoBehaviour
                     bullets++;
                 }
             }
-            else
-                myTarget = null;
         }
         else if (!(canShoot) && !(goingHome))
             StartCoroutine_Auto(self.findTargets());

@@ -460,6 +460,28 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void AFighterOrAUnitWithNoTargetHeadsForALaunchPad()
+	{
+		FighterLogic fighter = ((Transform)UnityEngine.Object.Instantiate(Tower(7, 30, 30).myFighter, new Vector3(0, 6, 0), Quaternion.identity)).GetComponent<FighterLogic>();
+		fighter.flyingtime = 3;
+		Host.Frames(3);
+		Assert.Equal("fighterLaunch", fighter.myTarget ? fighter.myTarget.tag : null);
+
+		GameObject g = new GameObject("unit");
+		g.AddComponent<Collider>();
+		g.AddComponent<Rigidbody>();
+		g.transform.position = new Vector3(0, 6, 0);
+		cs unit = g.AddComponent<cs>();
+		unit.targetMask = 1 << Scenes.EnemyLayer;
+		Transform target = Target(0, 50);
+		for (int i = 0; i < 150 && !unit.myTarget; i++)
+			Host.Frames(1);
+		UnityEngine.Object.Destroy(target.gameObject);
+		Host.Frames(3);
+		Assert.Equal("fighterLaunch", unit.myTarget ? unit.myTarget.tag : null);
+	}
+
+	[Fact]
 	public void UpgradesSpendTheCostAtTheirPointerAndKeysNeedFunds()
 	{
 		TowerLogic gun = Tower(3, 0, 0);
