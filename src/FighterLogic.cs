@@ -94,9 +94,9 @@ public class FighterLogic : MonoBehaviour
 			// myFighterNum offsets the pick so several fighters tend to spread over different
 			// colliders; the default 99 falls through to the full range.
 			if(myFighterNum < (hitColliders.Length-1)){
-				myTarget = hitColliders[Random.Range(myFighterNum, hitColliders.Length-1)].transform;
+				myTarget = hitColliders[Random.Range(myFighterNum, hitColliders.Length)].transform;
 			} else {
-				myTarget = hitColliders[Random.Range(0, hitColliders.Length-1)].transform;
+				myTarget = hitColliders[Random.Range(0, hitColliders.Length)].transform;
 			}
 			canShoot = true;
 			haveHadTarget = true;

@@ -111,9 +111,8 @@ public class cs : MonoBehaviour
             targets = Physics.OverlapSphere(localActualTarget, 60, targetMask.value);
             if ((targets.Length) > 0)
             {
-                // The exclusive upper bound of Random.Range means the last collider is never
-                // picked, and with one collider the first is always chosen.
-                myTarget = targets[UnityEngine.Random.Range(0, ((targets.Length) - 1))].transform;
+                // The exclusive upper bound of Random.Range means any collider can be picked.
+                myTarget = targets[UnityEngine.Random.Range(0, (targets.Length))].transform;
                 canShoot = true;
             }
         }
@@ -130,7 +129,7 @@ public class cs : MonoBehaviour
             {
                 // Once a launcher is chosen goingHome stays true, so the unit stops shooting and
                 // only turns toward it.
-                myTarget = targets[UnityEngine.Random.Range(0, ((targets.Length) - 1))].transform;
+                myTarget = targets[UnityEngine.Random.Range(0, (targets.Length))].transform;
                 if (myTarget)
                     goingHome = true;
             }
