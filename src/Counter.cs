@@ -11,25 +11,24 @@ public class Counter : MonoBehaviour
   {
     // Requires an object named "lookat" in the scene.
     this.board = GameObject.Find("lookat").transform;
-    float posZ = 1f;
+    float posY = 1f;
     Vector3 position = this.transform.position;
-    position.z = posZ;
+    position.y = posY;
     this.transform.position = position;
     this.transform.LookAt(this.board, Vector3.up);
     int rotX = 90;
-    Quaternion localRotation1 = this.transform.localRotation;
-    // Assigns raw quaternion components after LookAt, which replaces the LookAt result with a
-    // non-unit rotation.
+    Vector3 localRotation1 = this.transform.localEulerAngles;
+    // The Euler angles are set after LookAt, giving a plain 90 degree tilt about x.
     localRotation1.x = (float) rotX;
-    this.transform.localRotation = localRotation1;
+    this.transform.localEulerAngles = localRotation1;
     float rotY = 0.0f;
-    Quaternion localRotation2 = this.transform.localRotation;
+    Vector3 localRotation2 = this.transform.localEulerAngles;
     localRotation2.y = rotY;
-    this.transform.localRotation = localRotation2;
+    this.transform.localEulerAngles = localRotation2;
     float rotZ = 0.0f;
-    Quaternion localRotation3 = this.transform.localRotation;
+    Vector3 localRotation3 = this.transform.localEulerAngles;
     localRotation3.z = rotZ;
-    this.transform.localRotation = localRotation3;
+    this.transform.localEulerAngles = localRotation3;
     this.myTrail.emit = true;
   }
 

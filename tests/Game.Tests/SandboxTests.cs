@@ -444,6 +444,17 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void AnExplosionLiesTiltedWhereItWentOff()
+	{
+		TowerLogic gun = Tower(3, 0, 0);
+		Time.timeScale = 0;
+		Transform boom = (Transform)UnityEngine.Object.Instantiate(gun.myBigExplosion, new Vector3(5, 0, -7), Quaternion.identity);
+		Host.Frames(1);
+		Assert.Equal(-1, boom.forward.y, 3);
+		Assert.Equal(new[] { 5f, -7f }, new[] { boom.position.x, boom.position.z });
+	}
+
+	[Fact]
 	public void AnExpiredMissileGoesAtALowFrameRateOrWithoutEffects()
 	{
 		Transform missile = Tower(0, 30, 30)._myProjectile, enemyMissile = game.enemySpawner.GetComponent<EnemySpawnLogic>().enemyObjects[1].GetComponent<EnemyLogic>().myProjectile;
