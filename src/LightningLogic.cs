@@ -45,6 +45,7 @@ public class LightningLogic : MonoBehaviour
 				lightStart.position = myShootFrom.position;
 				Vector3 currentPos = myShootFrom.position;
 				int posIndex = 1;
+				lr.SetVertexCount(posIndex);
 				lr.SetPosition(0, myShootFrom.position);
 				// Each segment has length between arcLength*arcVariation and arcLength and points
 				// roughly toward the target, so the loop stops once within 2 units; a segment
