@@ -63,7 +63,7 @@ public class FlameLogic : MonoBehaviour
 	public void  OnParticleCollision ( GameObject other  ){
 		EnemyLogic hitEnemy = (EnemyLogic)other.GetComponent("EnemyLogic");
 		// Damage per particle hit is myDamage / 9, clamped to at least 1; for example 45 gives 5.
-		hitEnemy.ApplyDamage((int)(Mathf.Clamp(myDamage / 9,1f,1000f)),myOwner);
+		if(hitEnemy) hitEnemy.ApplyDamage((int)(Mathf.Clamp(myDamage / 9,1f,1000f)),myOwner);
 	}
 	
 	public void  Main (){
