@@ -38,7 +38,7 @@ public class LaserLogic : MonoBehaviour
 			if(myLife < myLifeSpan && myDistance < myRadius && enemy) {
 				// Looping owner audio must be stopped and unlooped in both exit paths, otherwise
 				// the tower keeps humming after the beam is gone.
-				if(myAudio && !myOwner.gameObject.audio.isPlaying && GameManager.instance.can_sfx()){
+				if(myAudio && myOwner && !myOwner.gameObject.audio.isPlaying && GameManager.instance.can_sfx()){
 					myOwner.gameObject.audio.clip = myAudio;
 					myOwner.gameObject.audio.loop = true;
 					myOwner.gameObject.audio.Play();
