@@ -64,9 +64,9 @@ public class MissileLogicEnemy : MonoBehaviour
 		MissileLogicEnemy missileLogicEnemy = this;
 		Vector3 vector;
 		Quaternion quaternion = default(Quaternion);
-		// Skipped once waitForParticles has destroyed the rigidbody, so expiry handling is not
-		// repeated.
-		if (this.rigidbody)
+		// Skipped once waitForParticles has hidden the missile (its rigidbody goes only at the end
+		// of the frame), so expiry handling is not repeated.
+		if (this.rigidbody && this.renderer.enabled)
 			if (this.myLife < this.myLifeSpan)
 			{
 				if (myTarget)
@@ -99,14 +99,15 @@ public class MissileLogicEnemy : MonoBehaviour
 			}
 			else
 			{
-				// Without visual effects the expired missile is neither exploded nor destroyed
-				// here.
+				// Without visual effects the expired missile is destroyed without an explosion.
 				if (GameManager.opt_visualfx)
 				{
 					UnityEngine.Object.Instantiate(this.myExplosion, this.transform.position, Quaternion.identity);
 					this.myExhaust.emit = false;
 					missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
 				}
+				else
+					missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
 			}
 	}
 

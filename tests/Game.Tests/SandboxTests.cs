@@ -467,6 +467,67 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void AHealFromNothingKeepsTheHealthBarInRange()
+	{
+		TowerLogic health = Tower(6, 0, 0), gun = Tower(3, 3, 0);
+		Time.timeScale = 0;
+		gun.ApplyDamage(100);
+		health.healTowers(4);
+		Assert.Equal(new[] { 4, 0 }, new[] { gun._health, gun.myHealthValue });
+		Host.Frames(1);
+		Assert.True(Shows("image: towerHealth0"));
+	}
+
+	[Fact]
+	public void AnExplosionLiesTiltedWhereItWentOff()
+	{
+		TowerLogic gun = Tower(3, 0, 0);
+		Time.timeScale = 0;
+		Transform boom = (Transform)UnityEngine.Object.Instantiate(gun.myBigExplosion, new Vector3(5, 0, -7), Quaternion.identity);
+		Host.Frames(1);
+		Assert.Equal(-1, boom.forward.y, 3);
+		Assert.Equal(new[] { 5f, -7f }, new[] { boom.position.x, boom.position.z });
+	}
+
+	[Fact]
+	public void AnExpiredMissileGoesAtALowFrameRateOrWithoutEffects()
+	{
+		Transform missile = Tower(0, 30, 30)._myProjectile, enemyMissile = game.enemySpawner.GetComponent<EnemySpawnLogic>().enemyObjects[1].GetComponent<EnemyLogic>().myProjectile;
+		Time.timeScale = 6;
+		GameManager.fps_threshold = 60;
+		// a tower's missile at a low frame rate, then an enemy's with effects off
+		foreach (Transform prefab in new[] { missile, enemyMissile })
+		{
+			Transform shot = (Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(-30, 0.8f, 20), Quaternion.identity);
+			Host.Frames(30);
+			Assert.False(shot);
+			GameManager.opt_visualfx = false;
+		}
+	}
+
+	[Fact]
+	public void AFighterOrAUnitWithNoTargetHeadsForALaunchPad()
+	{
+		FighterLogic fighter = ((Transform)UnityEngine.Object.Instantiate(Tower(7, 30, 30).myFighter, new Vector3(0, 6, 0), Quaternion.identity)).GetComponent<FighterLogic>();
+		fighter.flyingtime = 3;
+		Host.Frames(3);
+		Assert.Equal("fighterLaunch", fighter.myTarget ? fighter.myTarget.tag : null);
+
+		GameObject g = new GameObject("unit");
+		g.AddComponent<Collider>();
+		g.AddComponent<Rigidbody>();
+		g.transform.position = new Vector3(0, 6, 0);
+		cs unit = g.AddComponent<cs>();
+		unit.targetMask = 1 << Scenes.EnemyLayer;
+		Transform target = Target(0, 50);
+		for (int i = 0; i < 150 && !unit.myTarget; i++)
+			Host.Frames(1);
+		UnityEngine.Object.Destroy(target.gameObject);
+		Host.Frames(3);
+		Assert.Equal("fighterLaunch", unit.myTarget ? unit.myTarget.tag : null);
+	}
+
+	[Fact]
 	public void UpgradesSpendTheCostAtTheirPointerAndKeysNeedFunds()
 	{
 		TowerLogic gun = Tower(3, 0, 0);
