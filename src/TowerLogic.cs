@@ -298,6 +298,7 @@ public class TowerLogic : MonoBehaviour {
 	
 	public void addHealthRadar (int amt) {
 		_health += amt;
+		addUpgrade(amt);
 		// Clamped after adding, so a heal never lifts health above the starting value.
 		if(_health > _starthealth) _health = _starthealth;
 		myHealthValue = (int)(Mathf.Round(UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth) * 10) - 1);
