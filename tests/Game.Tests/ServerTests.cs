@@ -280,15 +280,7 @@ public class ServerTests : GameTest
 		Assert.Equal("127.0.0.1", GameManager.myIP);
 		Assert.True(Shows("button: Instructions"));
 		Assert.DoesNotContain("button: Quit", Screen());
-	}
-
-	[Fact]
-	public void AWebPlayerStartWithNoLevelsShowsTheWholeTitle()
-	{
-		Environment.SetEnvironmentVariable("PLAYER_PLATFORM", "WindowsWebPlayer");
-		GameManager.Demo = false;
-		StartGame();
-		Host.Frames(100);
+		// no favourites yet: the whole title shows, with nothing to edit, share or remove
 		Assert.Empty(GameManager.s3Levels);
 		Assert.True(Shows("label: There are no levels!"));
 		Assert.True(Shows("button: Edit This Level [disabled]"));
