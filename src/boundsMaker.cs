@@ -10,16 +10,15 @@ public class boundsMaker : MonoBehaviour
 
   public void makeBounds ()
   {
-    boundsMaker boundsMaker = this;
     // Falls back to the first child renderer when this object has none; the bounds start from
     // there.
-    if ((bool) this.renderer)
+    if (this.renderer)
       this.totalBounds = this.renderer.bounds;
     else
       this.totalBounds = (Bounds) Boo.Lang.Runtime.RuntimeServices.GetProperty(this.GetComponentInChildren(typeof (Renderer)), "bounds");
-    boundsMaker.AddChildrenToBounds(this.transform);
+    this.AddChildrenToBounds(this.transform);
     float ratio = 1f;
-    if ((double) this.totalBounds.size.x > (double) this.totalBounds.size.z)
+    if (this.totalBounds.size.x > this.totalBounds.size.z)
     {
       ratio = this.totalBounds.size.x / this.totalBounds.size.z;
       // For a 40x20 level: ratio 2, so the bounds are 20 - 4 = 16. For a deeper level of 20x40
@@ -36,13 +35,12 @@ public class boundsMaker : MonoBehaviour
 
   public void makeBoundsTitle ()
   {
-    boundsMaker boundsMaker = this;
-    if ((bool) this.renderer)
+    if (this.renderer)
       this.totalBounds = this.renderer.bounds;
     else
       this.totalBounds = (Bounds) Boo.Lang.Runtime.RuntimeServices.GetProperty(this.GetComponentInChildren(typeof (Renderer)), "bounds");
-    boundsMaker.AddChildrenToBounds(this.transform);
-    if ((double) this.totalBounds.size.x > (double) this.totalBounds.size.z)
+    this.AddChildrenToBounds(this.transform);
+    if (this.totalBounds.size.x > this.totalBounds.size.z)
       GameManager.camBounds = this.totalBounds.size.x;
     else
       GameManager.camBounds = this.totalBounds.size.z + 6;
@@ -52,20 +50,19 @@ public class boundsMaker : MonoBehaviour
 
   public void AddChildrenToBounds (Transform child)
   {
-    boundsMaker boundsMaker = this;
-    IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((object) child);
+    IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(child);
     while (enumerator.MoveNext())
     {
       Transform current = (Transform) Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof (Transform));
-      if ((bool) current.renderer)
+      if (current.renderer)
       {
         this.totalBounds.Encapsulate(current.renderer.bounds.min);
-        UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object) current);
+        UnityScript.Lang.UnityRuntimeServices.Update(enumerator, current);
         this.totalBounds.Encapsulate(current.renderer.bounds.max);
-        UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object) current);
+        UnityScript.Lang.UnityRuntimeServices.Update(enumerator, current);
       }
-      boundsMaker.AddChildrenToBounds(current);
-      UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object) current);
+      this.AddChildrenToBounds(current);
+      UnityScript.Lang.UnityRuntimeServices.Update(enumerator, current);
     }
   }
 

@@ -23,60 +23,55 @@ public class lightMover : MonoBehaviour
 
   public void FixedUpdate ()
   {
-    lightMover lightMover1 = this;
     if (!this.canGo)
       return;
     this.myTimeCounter += Time.deltaTime;
     // Below 20 s: quick rise. From 20 to 275 s: slow rise up to intensity 1.3. From 275 to 750 s:
     // nothing changes.
-    if ((double) this.myTimeCounter < 20.0)
+    if (this.myTimeCounter < 20)
     {
-      if ((double) this.myLight.intensity < 0.600000023841858)
+      if (this.myLight.intensity < 0.6f)
         this.myLight.intensity = this.myLight.intensity + Time.deltaTime * 0.01f;
       // Writes the quaternion x component directly, not an angle in degrees.
-      float newX = this.transform.localRotation.x + Time.deltaTime * 0.008f;
       Quaternion localRotation = this.transform.localRotation;
-      localRotation.x = newX;
+      localRotation.x += Time.deltaTime * 0.008f;
       this.transform.localRotation = localRotation;
     }
-    else if ((double) this.myTimeCounter > 10.0 && (double) this.myTimeCounter < 275.0)
+    else if (this.myTimeCounter > 10 && this.myTimeCounter < 275)
     {
-      if ((double) this.myLight.intensity < 1.29999995231628)
+      if (this.myLight.intensity < 1.3f)
         this.myLight.intensity = this.myLight.intensity + Time.deltaTime * 0.005f;
-      float newX = this.transform.localRotation.x + Time.deltaTime * 0.002f;
       Quaternion localRotation = this.transform.localRotation;
-      localRotation.x = newX;
+      localRotation.x += Time.deltaTime * 0.002f;
       this.transform.localRotation = localRotation;
     }
     else
     {
       // Quaternion components stay in [-1, 1] once normalized, so the comparison with 10 is always
       // false on a unit rotation.
-      if ((double) this.myTimeCounter > 750.0 && (double) this.transform.localRotation.x > 10.0)
+      if (this.myTimeCounter > 750 && this.transform.localRotation.x > 10)
       {
-        if ((double) this.myLight.intensity > 0.600000023841858)
+        if (this.myLight.intensity > 0.6f)
           this.myLight.intensity = this.myLight.intensity - Time.deltaTime * 0.005f;
-        float newX = this.transform.localRotation.x + Time.deltaTime * 0.002f;
         Quaternion localRotation = this.transform.localRotation;
-        localRotation.x = newX;
+        localRotation.x += Time.deltaTime * 0.002f;
         this.transform.localRotation = localRotation;
         return;
       }
-      if ((double) this.myTimeCounter > 750.0 && (double) this.transform.localRotation.x < 10.0)
+      if (this.myTimeCounter > 750 && this.transform.localRotation.x < 10)
       {
-        if ((double) this.myLight.intensity > 0.0)
+        if (this.myLight.intensity > 0)
         {
           this.myLight.intensity = this.myLight.intensity - Time.deltaTime * 0.01f;
-          float newX = this.transform.localRotation.x + Time.deltaTime * 0.008f;
           Quaternion localRotation = this.transform.localRotation;
-          localRotation.x = newX;
+          localRotation.x += Time.deltaTime * 0.008f;
           this.transform.localRotation = localRotation;
         }
         else
         {
           // canGo stops further ticks so that the coroutine is started only once.
           this.canGo = false;
-          this.StartCoroutine_Auto(lightMover1.doReset());
+          this.StartCoroutine_Auto(this.doReset());
         }
       }
     }
@@ -85,9 +80,8 @@ public class lightMover : MonoBehaviour
   public IEnumerator doReset ()
   {
     yield return new WaitForSeconds(2f);
-    float rotationAmount = 0.0f;
     Quaternion wantedRotation = this.transform.localRotation;
-    wantedRotation.x = rotationAmount;
+    wantedRotation.x = 0.0f;
     this.transform.localRotation = wantedRotation;
     this.myTimeCounter = 0.0f;
     this.canGo = true;
