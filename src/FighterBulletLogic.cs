@@ -32,7 +32,7 @@ public class FighterBulletLogic : MonoBehaviour
         }
         else
         {
-            Destroy((UnityEngine.Object)gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -45,6 +45,6 @@ public class FighterBulletLogic : MonoBehaviour
         object enemy = UnityScript.Lang.UnityRuntimeServices.Invoke(collision.gameObject, "GetComponent", new object[]{"EnemyLogic"}, typeof(MonoBehaviour));
         if (RuntimeServices.ToBool(enemy))
             UnityScript.Lang.UnityRuntimeServices.Invoke(enemy, "ApplyDamageFromFighter", new object[]{myDamage}, typeof(MonoBehaviour));
-        Destroy((UnityEngine.Object)gameObject);
+        Destroy(gameObject);
     }
 }

@@ -105,11 +105,11 @@ public class FighterLogic : MonoBehaviour
 	
 	public void  findWayHome (){
 		if(!goingHome){
-			GameObject[] animals = GameObject.FindGameObjectsWithTag("fighterLaunch");
-			if(animals.Length > 0){
+			GameObject[] launchPads = GameObject.FindGameObjectsWithTag("fighterLaunch");
+			if(launchPads.Length > 0){
 				// A fighter number past the launch pads falls back to the full range, as in
 				// findTargets; goingHome then stops the shooting while it turns toward the pad.
-				myTarget = animals[(int)(Random.Range(myFighterNum < animals.Length ? myFighterNum : 0,animals.Length))].transform;
+				myTarget = launchPads[Random.Range(myFighterNum < launchPads.Length ? myFighterNum : 0,launchPads.Length)].transform;
 				if(myTarget){ goingHome = true; }
 			}
 		}

@@ -41,18 +41,15 @@ public class cs : MonoBehaviour
     public virtual void Update()
     {
         // The unit is removed after 13 seconds of flight whatever its state.
-        cs self = this;
         flyingtime += Time.deltaTime;
         if (flyingtime > 13f)
-            Destroy((UnityEngine.Object)gameObject);
+            Destroy(gameObject);
         if (myTarget)
         {
             // rotate to look at target
             Vector3 correctedTarget;
             Vector3 lookAt;
-            float y;
             Vector3 position;
-            float y1;
             Transform firePoint;
             Vector3 targetPos;
             Transform proj;
@@ -66,9 +63,8 @@ public class cs : MonoBehaviour
             // heading.
             transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(lookAt), Time.deltaTime);
             rigidbody.velocity = transform.forward*20;
-            y = myY;
             position = rigidbody.position;
-            y1 = position.y = y;
+            position.y = myY;
             rigidbody.position = position;
             if (!(goingHome))
             {
@@ -89,9 +85,9 @@ public class cs : MonoBehaviour
             }
         }
         else if (!(canShoot) && !(goingHome))
-            StartCoroutine_Auto(self.findTargets());
+            StartCoroutine_Auto(findTargets());
         else
-            self.findWayHome();
+            findWayHome();
     }
 
     /// <summary>
@@ -109,10 +105,10 @@ public class cs : MonoBehaviour
             localActualTarget.y = 0.5f;
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.5f, 2.5f));
             targets = Physics.OverlapSphere(localActualTarget, 60, targetMask.value);
-            if ((targets.Length) > 0)
+            if (targets.Length > 0)
             {
                 // The exclusive upper bound of Random.Range means any collider can be picked.
-                myTarget = targets[UnityEngine.Random.Range(0, (targets.Length))].transform;
+                myTarget = targets[UnityEngine.Random.Range(0, targets.Length)].transform;
                 canShoot = true;
             }
         }
@@ -125,11 +121,11 @@ public class cs : MonoBehaviour
         if (!(goingHome))
         {
             targets = GameObject.FindGameObjectsWithTag("fighterLaunch");
-            if ((targets.Length) > 0)
+            if (targets.Length > 0)
             {
                 // Once a launcher is chosen goingHome stays true, so the unit stops shooting and
                 // only turns toward it.
-                myTarget = targets[UnityEngine.Random.Range(0, (targets.Length))].transform;
+                myTarget = targets[UnityEngine.Random.Range(0, targets.Length)].transform;
                 if (myTarget)
                     goingHome = true;
             }
