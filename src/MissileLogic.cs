@@ -30,12 +30,12 @@ public class MissileLogic : MonoBehaviour
 		foreach(var go in gos){
 			// Missiles pass through towers and map elements so they are not blown up at launch or
 			// by scenery.
-			Physics.IgnoreCollision((Collider)go.collider, (Collider)collider);
+			Physics.IgnoreCollision(go.collider, collider);
 		}
 		gos = GameObject.FindGameObjectsWithTag("map_element");
 		for (int i = 0, maxLength = gos.Length; i < maxLength; i++) {
 			if(gos[i].collider)
-				Physics.IgnoreCollision((Collider)gos[i].collider, (Collider)collider);	
+				Physics.IgnoreCollision(gos[i].collider, collider);	
 		}
 	}
 	

@@ -47,23 +47,19 @@ public class MissileLogicEnemy : MonoBehaviour
 		// Launch speed is set once here; FixedUpdate keeps re-applying it along the current
 		// heading.
 		this.rigidbody.velocity = this.transform.forward * this.mySpeed;
-		GameObject[] array = GameObject.FindGameObjectsWithTag("map_element");
-		GameObject gameObject;
+		GameObject[] mapElements = GameObject.FindGameObjectsWithTag("map_element");
 		// Map elements are exempted from collisions so the missile only reacts to towers, ground
 		// and road.
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < mapElements.Length; i++)
 		{
-			gameObject = array[i];
-			if (gameObject.collider)
-				Physics.IgnoreCollision(gameObject.collider, this.collider);
+			if (mapElements[i].collider)
+				Physics.IgnoreCollision(mapElements[i].collider, this.collider);
 		}
 	}
 
 	public void FixedUpdate()
 	{
-		MissileLogicEnemy missileLogicEnemy = this;
-		Vector3 vector;
-		Quaternion quaternion = default(Quaternion);
+		Quaternion lookRotation = default(Quaternion);
 		// Skipped once waitForParticles has hidden the missile (its rigidbody goes only at the end
 		// of the frame), so expiry handling is not repeated.
 		if (this.rigidbody && this.renderer.enabled)
@@ -71,21 +67,20 @@ public class MissileLogicEnemy : MonoBehaviour
 			{
 				if (myTarget)
 				{
-					vector = myTarget.position - this.transform.position;
-					quaternion = Quaternion.LookRotation(vector);
+					lookRotation = Quaternion.LookRotation(myTarget.position - this.transform.position);
 				}
 				else
 				{
 					// With no tower within myRadius, the heading is kept; when a new target is
-					// found, quaternion stays default for this step.
-					if (!missileLogicEnemy.obtainNewTarget())
+					// found, lookRotation stays default for this step.
+					if (!obtainNewTarget())
 					{
-						quaternion = Quaternion.LookRotation(this.transform.forward);
+						lookRotation = Quaternion.LookRotation(this.transform.forward);
 					}
 				}
 				// Turn rate scales with speed: at mySpeed 10 and a 0.02 s step, it lerps 5% toward
 				// the target rotation.
-				this.transform.rotation = Quaternion.Lerp(this.transform.rotation, quaternion, Time.deltaTime * this.mySpeed * 0.25f);
+				this.transform.rotation = Quaternion.Lerp(this.transform.rotation, lookRotation, Time.deltaTime * this.mySpeed * 0.25f);
 
 				this.rigidbody.velocity = this.transform.forward * this.mySpeed;
 
@@ -104,32 +99,31 @@ public class MissileLogicEnemy : MonoBehaviour
 				{
 					UnityEngine.Object.Instantiate(this.myExplosion, this.transform.position, Quaternion.identity);
 					this.myExhaust.emit = false;
-					missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
+					StartCoroutine(waitForParticles());
 				}
 				else
-					missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
+					StartCoroutine(waitForParticles());
 			}
 	}
 
 	public void OnCollisionEnter(Collision collision)
 	{
-		MissileLogicEnemy missileLogicEnemy = this;
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(collision.gameObject.tag, "tower"))
 		{
 			object obj = UnityScript.Lang.UnityRuntimeServices.Invoke(collision.gameObject, "GetComponent", new object[] { "TowerLogic" }, typeof(MonoBehaviour));
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool(obj))
 				UnityScript.Lang.UnityRuntimeServices.Invoke(obj, "ApplyDamage", new object[] { this.myDamage }, typeof(MonoBehaviour));
 			this.myExhaust.emit = false;
-			missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
+			StartCoroutine(waitForParticles());
 		}
 		else
 		{
 			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(collision.gameObject.tag, "ground")
 				|| Boo.Lang.Runtime.RuntimeServices.EqualityOperator(collision.gameObject.tag, "road"))
 			{
-				Transform transform = (Transform)UnityEngine.Object.Instantiate(myExplosion, this.transform.position, Quaternion.identity);
+				UnityEngine.Object.Instantiate(myExplosion, this.transform.position, Quaternion.identity);
 				this.myExhaust.emit = false;
-				missileLogicEnemy.StartCoroutine(missileLogicEnemy.waitForParticles());
+				StartCoroutine(waitForParticles());
 			}
 		}
 	}
@@ -137,35 +131,30 @@ public class MissileLogicEnemy : MonoBehaviour
 	public bool obtainNewTarget()
 	{
 		// Starting distance; any tower closer than 9999 units replaces it, so the nearest wins.
-		float num = 9999f;
-		Transform transform = null;
-		Collider[] array = Physics.OverlapSphere(this.transform.position, myRadius);
-		Collider collider;
-		float num2;
-		for (int i = 0; i < array.Length; i++)
+		float closestDist = 9999f;
+		Transform closest = null;
+		Collider[] colliders = Physics.OverlapSphere(this.transform.position, myRadius);
+		float dist;
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			collider = array[i];
-			if (collider.transform.tag == "tower")
+			if (colliders[i].transform.tag == "tower")
 			{
-				num2 = Vector3.Distance(collider.transform.position, this.transform.position);
-				if (num2 < num)
+				dist = Vector3.Distance(colliders[i].transform.position, this.transform.position);
+				if (dist < closestDist)
 				{
-					num = num2;
-					transform = collider.transform;
+					closestDist = dist;
+					closest = colliders[i].transform;
 				}
 			}
 		}
-		bool result;
 		// myTarget is only overwritten when a tower was found.
-		if (transform)
+		if (closest)
 		{
-			myTarget = transform;
-			result = true;
+			myTarget = closest;
+			return true;
 		}
 		else
-			result = false;
-
-		return result;
+			return false;
 	}
 
 	public System.Collections.IEnumerator waitForParticles()

@@ -18,7 +18,7 @@ public class ProjectileLogic : MonoBehaviour
 		if(GameManager.opt_passthrough_towers){
 			GameObject[] gos = GameObject.FindGameObjectsWithTag("tower");
 			foreach(var go in gos){
-				Physics.IgnoreCollision((Collider)go.collider, (Collider)collider);
+				Physics.IgnoreCollision(go.collider, collider);
 			}
 		}
 		if(GameManager.opt_passthrough_map_elements){
@@ -26,7 +26,7 @@ public class ProjectileLogic : MonoBehaviour
 			for (int i = 0, maxLength = gos.Length; i < maxLength; i++)
 			{
 				if(gos[i].collider)
-					Physics.IgnoreCollision((Collider)gos[i].collider, (Collider)collider);
+					Physics.IgnoreCollision(gos[i].collider, collider);
 			}
 		}
 	}
