@@ -30,18 +30,18 @@ public class EnemyLogic : MonoBehaviour
 	public Transform mzBlast;
 	public LayerMask targetMask = -1;
 	private bool iamDead = false;
-	private float mySpeed; //private
+	private float mySpeed;
 	private float shootCounter = 0;
-	private Vector3 myScreenPos; //private
+	private Vector3 myScreenPos;
 	public GameObject mySelection;
 	public Texture2D[] myHealthImages;
 	public int myHealthValue = 0;
 	private float myHealthAlpha = 0;
-	private int col_num = 0; //private
-	private bool col_ignore = false; //private
-	private EnemyMoveLogic myMoveLogic; //private
+	private int col_num = 0;
+	private bool col_ignore = false;
+	private EnemyMoveLogic myMoveLogic;
 	public int myCurrentWP = 0;
-	private int killWPnum = 6; //private
+	private int killWPnum = 6;
 	public float myDist = 0;
 	public Transform myMoney;
 	public voiceOvers gameVO;
@@ -49,11 +49,11 @@ public class EnemyLogic : MonoBehaviour
 	// Use this for initialization
 	public void Start()
 	{
-		if ((bool)(GameObject.Find("_GameLogic")))
+		if (GameObject.Find("_GameLogic"))
 		{
-			GameLogic = (GameLogic)(GameObject.Find("_GameLogic").GetComponent("GameLogic"));
-			gameVO = (voiceOvers)(GameObject.Find("_VoiceOver").GetComponent("voiceOvers"));
-			myMoveLogic = (EnemyMoveLogic)(target.GetComponent("EnemyMoveLogic"));
+			GameLogic = (GameLogic)GameObject.Find("_GameLogic").GetComponent("GameLogic");
+			gameVO = (voiceOvers)GameObject.Find("_VoiceOver").GetComponent("voiceOvers");
+			myMoveLogic = (EnemyMoveLogic)target.GetComponent("EnemyMoveLogic");
 			// The multiplier defaults to 0, so unless the spawner sets it first the health becomes
 			// 0 here; the spawner assigns it right after Instantiate, before Start runs.
 			myHealth = checked((int)(myHealth * myHealthMultiplier));
@@ -76,15 +76,13 @@ public class EnemyLogic : MonoBehaviour
 		if (!(GameManager.wanttoquit))
 		{
 			GUI.depth = -4;
-			float alpha = myHealthAlpha;
 			Color color = GUI.color;
-			color.a = alpha;
+			color.a = myHealthAlpha;
 			GUI.color = color;
 			// Screen y is flipped because WorldToScreenPoint measures from the bottom while GUI
 			// measures from the top; the bar is 16x4 pixels centred on the enemy.
-			Rect position = new Rect(myScreenPos.x - 8, Screen.height - myScreenPos.y - 4, (float)16, (float)4);
-			Texture2D[] healthImages = myHealthImages;
-			GUI.DrawTexture(position, healthImages[RuntimeServices.NormalizeArrayIndex(healthImages, myHealthValue)]);
+			Rect position = new Rect(myScreenPos.x - 8, Screen.height - myScreenPos.y - 4, 16, 4);
+			GUI.DrawTexture(position, myHealthImages[RuntimeServices.NormalizeArrayIndex(myHealthImages, myHealthValue)]);
 		}
 	}
 
@@ -94,7 +92,7 @@ public class EnemyLogic : MonoBehaviour
 		{
 			if (myHealth > 0)
 			{
-				if ((transform == (UnityEngine.Object)GameLogic.mySelectedItem))
+				if (transform == GameLogic.mySelectedItem)
 				{
 					mySelection.active = true;
 				}
@@ -106,9 +104,9 @@ public class EnemyLogic : MonoBehaviour
 				// gives 1.2.
 				myHealthAlpha = (10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f + 0.2f;
 				myScreenPos = Camera.main.WorldToScreenPoint(transform.position);
-				if ((bool)(target))
+				if (target)
 				{
-					if ((bool)(myTurret))
+					if (myTurret)
 					{
 						if (activeTarget())
 						{
@@ -120,8 +118,8 @@ public class EnemyLogic : MonoBehaviour
 							{
 								object projectile = UnityEngine.Object.Instantiate(myProjectile, myShootFrom.position, myShootFrom.rotation);
 								RuntimeServices.SetProperty(projectile, "name", "Enemy Projectile");
-								Physics.IgnoreCollision((Collider)(RuntimeServices.Coerce(RuntimeServices.GetProperty(projectile, "collider"), typeof(Collider))), (Collider)(RuntimeServices.Coerce((gameObject).collider, typeof(Collider))));
-								if ((bool)(mzBlast))
+								Physics.IgnoreCollision((Collider)RuntimeServices.Coerce(RuntimeServices.GetProperty(projectile, "collider"), typeof(Collider)), gameObject.collider);
+								if (mzBlast)
 								{
 									UnityEngine.Object.Instantiate(mzBlast, myShootFrom.position, myTurret.transform.rotation);
 								}
@@ -137,9 +135,9 @@ public class EnemyLogic : MonoBehaviour
 						{
 							RuntimeServices.SetProperty(RuntimeServices.Invoke(missile, "GetComponent", new object[]{"MissileLogicEnemy"}), "myTarget", myTarget);
 							RuntimeServices.SetProperty(missile, "name", "Enemy Missle");
-							Physics.IgnoreCollision((Collider)(RuntimeServices.Coerce(RuntimeServices.GetProperty(missile, "collider"), typeof(Collider))), (Collider)(RuntimeServices.Coerce((gameObject).collider, typeof(Collider))));
+							Physics.IgnoreCollision((Collider)RuntimeServices.Coerce(RuntimeServices.GetProperty(missile, "collider"), typeof(Collider)), gameObject.collider);
 						}
-						if ((bool)(mzBlast))
+						if (mzBlast)
 						{
 							UnityEngine.Object.Instantiate(mzBlast, myShootFrom.position, (myShootFrom).transform.rotation);
 						}
@@ -186,7 +184,7 @@ public class EnemyLogic : MonoBehaviour
 		else if (!(GameManager.wanttoquit))
 		{
 			UnityEngine.Object.Instantiate(myExplosion, transform.position, Quaternion.identity);
-			if ((bool)(target))
+			if (target)
 			{
 				myMoveLogic.KillMe();
 			}
@@ -212,13 +210,13 @@ public class EnemyLogic : MonoBehaviour
 				// sendMonies.
 				GameLogic.money = checked(GameLogic.money + GameLogic.waveNum);
 				sendMonies();
-				if ((bool)(from))
+				if (from)
 				{
 					(from)._kills = checked((from)._kills + 1);
 				}
-				if ((bool)(target))
+				if (target)
 				{
-					UnityRuntimeServices.Invoke((object)(target.gameObject).GetComponent("EnemyMoveLogic"), "KillMe", new object[0], typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(target.gameObject.GetComponent("EnemyMoveLogic"), "KillMe", new object[0], typeof(MonoBehaviour));
 				}
 				Destroy(gameObject);
 			}
@@ -250,9 +248,9 @@ public class EnemyLogic : MonoBehaviour
 				GameLogic.enemiesDestroyed = checked(GameLogic.enemiesDestroyed + 1);
 				GameLogic.money = checked(GameLogic.money + GameLogic.waveNum);
 				sendMonies();
-				if ((bool)(target))
+				if (target)
 				{
-					UnityRuntimeServices.Invoke((object)(target.gameObject).GetComponent("EnemyMoveLogic"), "KillMe", new object[0], typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(target.gameObject.GetComponent("EnemyMoveLogic"), "KillMe", new object[0], typeof(MonoBehaviour));
 				}
 				Destroy(gameObject);
 			}
@@ -297,9 +295,9 @@ public class EnemyLogic : MonoBehaviour
 	/// </summary>
 	public bool activeTarget()
 	{
-		if ((bool)(myTarget))
+		if (myTarget)
 		{
-			if ((bool)(myTurret))
+			if (myTurret)
 			{
 				if ((Vector3.Distance(myTarget.position, ((myTurret).transform.position)) < _radius))
 				{
@@ -330,7 +328,7 @@ public class EnemyLogic : MonoBehaviour
 				}
 			}
 		}
-		if ((bool)(closest))
+		if (closest)
 		{
 			myTarget = closest;
 			return true;

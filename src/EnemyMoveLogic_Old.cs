@@ -11,8 +11,8 @@ public class EnemyMoveLogic_Old : MonoBehaviour
 {
 	public GameLogic GameLogic;
 	public float mySpeed = 5;
-	private Vector3 relativePos; //private
-	private int currentWP = 0; //private
+	private Vector3 relativePos;
+	private int currentWP = 0;
 
 	// Use this for initialization
 	public void Start()
@@ -30,7 +30,7 @@ public class EnemyMoveLogic_Old : MonoBehaviour
 	{
 		if (!(GameLogic.gameOver))
 		{
-			if ((bool)(transform))
+			if (transform)
 			{
 				if (Vector3.Distance((transform).position, ((Vector3)(GameLogic.wayPoints[currentWP]))) > 1)
 				{

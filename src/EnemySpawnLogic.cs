@@ -16,15 +16,15 @@ public class EnemySpawnLogic : MonoBehaviour
 	public GameObject[] enemyObjects;
 	public GameObject[] enemyObjectsLow;
 	public GameObject spawnZap;
-	private GameObject itemToSpawn; //private
-	private int enemyWave = 0; //private
-	private Quaternion lookdir; //private
-	private int enemyCounter = 10; //private
-	private int waveNum = 0; //private
-	private float armourMultiply = 0; //private
-	private float nextEnemyCounter = 0; //private
-	private float nextEnemyTime = 0; //private
-	private int mySpawnNumber = 0; //private
+	private GameObject itemToSpawn;
+	private int enemyWave = 0;
+	private Quaternion lookdir;
+	private int enemyCounter = 10;
+	private int waveNum = 0;
+	private float armourMultiply = 0;
+	private float nextEnemyCounter = 0;
+	private float nextEnemyTime = 0;
+	private int mySpawnNumber = 0;
 
 	// Use this for initialization
 	public void Start()
