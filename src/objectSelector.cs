@@ -31,7 +31,7 @@ public class ObjectSelector : MonoBehaviour
         canClick = false;
       // The TowerLogic of the item being placed is looked up only once and cached until
       // newItemLogic is cleared when placement ends.
-      if ((bool) this.GameLogic.myNewItem && !Boo.Lang.Runtime.RuntimeServices.ToBool(newItemLogic))
+      if (this.GameLogic.myNewItem && !Boo.Lang.Runtime.RuntimeServices.ToBool(newItemLogic))
       {
         newItemLogic = this.GameLogic.myNewItem.GetComponent("TowerLogic");
         // Radar items keep the preview radius scale they had; other towers scale it to
@@ -40,10 +40,10 @@ public class ObjectSelector : MonoBehaviour
           newradius.localScale = new Vector3(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Division", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_startradius"), 5.9f)), Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Division", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_startradius"), 5.9f)), Boo.Lang.Runtime.RuntimeServices.UnboxSingle(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Division", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_startradius"), 5.9f)));
       }
       if (Input.GetButton("Clear Selection"))
-        if ((bool) this.GameLogic.myNewItem || (bool) this.GameLogic.mySelectedItem)
+        if (this.GameLogic.myNewItem || this.GameLogic.mySelectedItem)
         {
-          this.GameLogic.myNewItem = (Transform) null;
-          this.GameLogic.mySelectedItem = (Transform) null;
+          this.GameLogic.myNewItem = null;
+          this.GameLogic.mySelectedItem = null;
           canClick = true;
         }
       // Eases the offset between the cursor and the preview, moving toward (10, 64) while zooming
@@ -58,7 +58,7 @@ public class ObjectSelector : MonoBehaviour
         mOffX = Mathf.Lerp(mOffX, 5, Time.deltaTime * 10);
         mOffY = Mathf.Lerp(mOffY, 26, Time.deltaTime * 7);
       }
-      if (!(bool) this.GameLogic.myNewItem)
+      if (!this.GameLogic.myNewItem)
       {
         newItemLogic = null;
         // Restores the cursor and hides the preview once, after placement ends or is cleared.
@@ -72,30 +72,28 @@ public class ObjectSelector : MonoBehaviour
         // A click picks a new selection only when clicks are allowed and no GUI is hovered.
         if (Input.GetMouseButtonDown(0) && canClick && this.GameLogic.guiHover == string.Empty)
         {
-          GameLogic gLogic = this.GameLogic;
-          ObjectSelector sel = this;
-          gLogic.mySelectedItem = sel.GetSelection(Input.mousePosition.x, Input.mousePosition.y);
+          this.GameLogic.mySelectedItem = this.GetSelection(Input.mousePosition.x, Input.mousePosition.y);
         }
       }
-      else if ((bool) this.GameLogic.myNewItem && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_cost"), this.GameLogic.money)))
+      else if (this.GameLogic.myNewItem && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThanOrEqual", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_cost"), this.GameLogic.money)))
       {
         // The bottom-left 150x150 pixel corner is GUI space, so the preview is hidden there;
         // CanSpawn rejects the same area.
-        if ((double) Input.mousePosition.y < (double) 150 && (double) Input.mousePosition.x < (double) 150)
+        if (Input.mousePosition.y < 150 && Input.mousePosition.x < 150)
         {
           Screen.showCursor = true;
           selectionGood.gameObject.SetActive(false);
           selectionBad.gameObject.SetActive(false);
           newradius.gameObject.SetActive(false);
         }
-        else if (this.GameLogic.mini_options && (double) Input.mousePosition.y < (double) 100 && (double) Input.mousePosition.x > (double) checked (Screen.width - 150))
+        else if (this.GameLogic.mini_options && Input.mousePosition.y < 100 && Input.mousePosition.x > checked (Screen.width - 150))
         {
           Screen.showCursor = true;
           selectionGood.gameObject.SetActive(false);
           selectionBad.gameObject.SetActive(false);
           newradius.gameObject.SetActive(false);
         }
-        else if (!this.GameLogic.mini_options && (double) Input.mousePosition.y < (double) 20 && (double) Input.mousePosition.x > (double) checked (Screen.width - 20))
+        else if (!this.GameLogic.mini_options && Input.mousePosition.y < 20 && Input.mousePosition.x > checked (Screen.width - 20))
         {
           Screen.showCursor = true;
           selectionGood.gameObject.SetActive(false);
@@ -115,17 +113,13 @@ public class ObjectSelector : MonoBehaviour
           // from this position.
           this.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x + mOffX, Input.mousePosition.y + mOffY, Camera.main.nearClipPlane));
           Screen.showCursor = false;
-          ObjectSelector objectSelector1 = this;
           // The tower is placed when the mouse button is released, not when it is pressed.
-          if (objectSelector1.CanSpawn(Input.mousePosition.x, Input.mousePosition.y) && Input.GetMouseButtonUp(0))
-          {
-            ObjectSelector objectSelector2 = this;
-            objectSelector2.SpawnNewTower(Input.mousePosition.x, Input.mousePosition.y);
-          }
+          if (this.CanSpawn(Input.mousePosition.x, Input.mousePosition.y) && Input.GetMouseButtonUp(0))
+            this.SpawnNewTower(Input.mousePosition.x, Input.mousePosition.y);
         }
       }
-      else if ((bool) this.GameLogic.myNewItem && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_cost"), this.GameLogic.money)))
-        this.GameLogic.myNewItem = (Transform) null;
+      else if (this.GameLogic.myNewItem && Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", Boo.Lang.Runtime.RuntimeServices.GetProperty(newItemLogic, "_cost"), this.GameLogic.money)))
+        this.GameLogic.myNewItem = null;
       if (this.GameLogic.guiHover == string.Empty)
         canClick = true;
     }
@@ -134,14 +128,13 @@ public class ObjectSelector : MonoBehaviour
   public bool CanSpawn (float x, float y)
   {
     // Reads Input.mousePosition directly; the x and y arguments are not used.
-    if ((double) Input.mousePosition.y < (double) 150 && (double) Input.mousePosition.x < (double) 150)
+    if (Input.mousePosition.y < 150 && Input.mousePosition.x < 150)
       return false;
     bool allGround = true;
     bool onGround = false;
-    float v = 0.1f;
     Vector3 position = selectionGood.position;
     // All three markers are pinned to a height of 0.1 at the cursor's x and z.
-    position.y = v;
+    position.y = 0.1f;
     selectionGood.position = position;
     selectionBad.position = newradius.position = selectionGood.position;
     // Every collider within 1.7 units must be tagged "ground" and at least one must be present; an
@@ -149,9 +142,7 @@ public class ObjectSelector : MonoBehaviour
     Collider[] colliders = Physics.OverlapSphere(selectionGood.position, 1.7f);
     if (colliders.Length > 0)
     {
-      int index = 0;
-      int length = colliders.Length;
-      for (; index < length; ++index)
+      for (int index = 0; index < colliders.Length; ++index)
       {
         if (colliders[index].transform.gameObject.tag == "ground")
           onGround = true;
@@ -180,7 +171,7 @@ public class ObjectSelector : MonoBehaviour
       // Only spawns if the downward ray hits an object whose name contains "Ground".
       if (Physics.Raycast(this.transform.position, Vector3.down, out hitInfo) && hitInfo.transform.name.IndexOf("Ground") > -1)
       {
-        Transform newTower = (Transform) UnityEngine.Object.Instantiate((UnityEngine.Object) this.GameLogic.myNewItem, hitInfo.point, Quaternion.identity);
+        Transform newTower = (Transform) UnityEngine.Object.Instantiate(this.GameLogic.myNewItem, hitInfo.point, Quaternion.identity);
         this.itemLogic = newTower.GetComponent("TowerLogic");
         this.GameLogic.money = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", this.GameLogic.money, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost")));
         this.GameLogic.spent = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Addition", this.GameLogic.spent, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost")));
@@ -191,8 +182,8 @@ public class ObjectSelector : MonoBehaviour
         Boo.Lang.Runtime.RuntimeServices.SetProperty(this.itemLogic, "_value", Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost"));
         // Placement mode ends when the remaining money cannot pay for another copy.
         if (Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_LessThan", this.GameLogic.money, Boo.Lang.Runtime.RuntimeServices.GetProperty(this.itemLogic, "_cost"))))
-          this.GameLogic.myNewItem = (Transform) null;
-        this.itemLogic = (object) null;
+          this.GameLogic.myNewItem = null;
+        this.itemLogic = null;
       }
     }
   }
@@ -202,19 +193,19 @@ public class ObjectSelector : MonoBehaviour
     Vector3 pos = new Vector3(x, y, 0.0f);
     Ray ray = Camera.main.ScreenPointToRay(pos);
     RaycastHit hitInfo = new RaycastHit();
-    Transform transform = null;
+    Transform selection = null;
     if (Physics.Raycast(ray.origin, ray.direction, out hitInfo))
     {
       // Clicking the item that is already selected, or ground, returns null and so clears the
       // selection.
-      if (hitInfo.transform != (UnityEngine.Object) this.GameLogic.mySelectedItem && hitInfo.transform.name.IndexOf("Ground") < 0)
-        transform = hitInfo.transform;
+      if (hitInfo.transform != this.GameLogic.mySelectedItem && hitInfo.transform.name.IndexOf("Ground") < 0)
+        selection = hitInfo.transform;
     }
     else if (this.GameLogic.guiHover == string.Empty)
-      transform = (Transform) null;
+      selection = null;
     else
-      transform = this.GameLogic.mySelectedItem;
-    return transform;
+      selection = this.GameLogic.mySelectedItem;
+    return selection;
   }
 
   public void Main ()
