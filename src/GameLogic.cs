@@ -88,34 +88,31 @@ public class GameLogic : MonoBehaviour
 			string[] lWaypoints=((string)RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay],"lWaypoints")).Split('|');
 			string[] lMapElements=((string)RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToPlay],"lMapElements")).Split('|');
 			if(lMapElements.Length>0) {
-				int what_y = style1_objects.Length;
-				for(int lWpos=0;lWpos<lMapElements.Length;lWpos++) {
-					string[] mE_array=lMapElements[lWpos].Split(',');
+				for(int lMEpos=0;lMEpos<lMapElements.Length;lMEpos++) {
+					string[] mE_array=lMapElements[lMEpos].Split(',');
 				
 					// Each map element is "x,z,rotation,name"; entries without exactly four fields
 					// are skipped.
 					if(mE_array.Length==4) {
-						string mE_array_what_num=mE_array[3].Substring(mE_array[3].Length-1, 1);
+						string lastChar=mE_array[3].Substring(mE_array[3].Length-1, 1);
 						// Convert.ToInt32 on a char gives its character code, so 13 means the
 						// field ends in a carriage return, which is stripped before the name is
 						// compared.
-						int mE_array_what=Convert.ToInt32(mE_array_what_num[0]);
-						if(mE_array_what==13)
+						int lastCharCode=Convert.ToInt32(lastChar[0]);
+						if(lastCharCode==13)
 							mE_array[3]=mE_array[3].Substring(0,mE_array[3].Length-1);
 				
-						for(int lmL=0;lmL<what_y;lmL++) {
+						for(int objNum=0;objNum<style1_objects.Length;objNum++) {
 						
 							// Only names that match a prefab in style1_objects are placed; unknown
 							// names are silently ignored.
-							if(mE_array[3]==style1_objects[lmL].name) {
+							if(mE_array[3]==style1_objects[objNum].name) {
 								Vector3 mapE_pos = new Vector3(UnityBuiltins.parseFloat(mE_array[0]),0,UnityBuiltins.parseFloat(mE_array[1]));
-								Transform MEOBJECT=(Transform)UnityEngine.Object.Instantiate(style1_objects[lmL],mapE_pos,Quaternion.identity);
+								Transform MEOBJECT=(Transform)UnityEngine.Object.Instantiate(style1_objects[objNum],mapE_pos,Quaternion.identity);
 								Transform ptpbad=MEOBJECT.transform.Find("placementBad");
-								Renderer ptpbad_pp = ptpbad.renderer;
-								ptpbad_pp.enabled=false;
+								ptpbad.renderer.enabled=false;
 								Transform ptpgood=MEOBJECT.transform.Find("placementGood");
-								Renderer ptpgood_pp = ptpgood.renderer;
-								ptpgood_pp.enabled=false;
+								ptpgood.renderer.enabled=false;
 
 								// The placement helpers and mapElement component only matter while
 								// editing, so they are removed from the placed copy.
@@ -123,10 +120,9 @@ public class GameLogic : MonoBehaviour
 								UnityEngine.Object.Destroy(MEOBJECT.transform.Find("placementBad").gameObject);
 								UnityEngine.Object.Destroy(MEOBJECT.transform.Find("placementGood").gameObject);
 								int rot_amount=UnityBuiltins.parseInt(mE_array[2]);
-								Transform mepTTT=MEOBJECT.transform;
-								Vector3 mepTTT_pp = mepTTT.localEulerAngles;
-								mepTTT_pp.y=rot_amount;
-								mepTTT.localEulerAngles=mepTTT_pp;
+								Vector3 angles = MEOBJECT.transform.localEulerAngles;
+								angles.y=rot_amount;
+								MEOBJECT.transform.localEulerAngles=angles;
 								MEOBJECT.parent=mapElementParent;
 							}
 						}
@@ -142,8 +138,7 @@ public class GameLogic : MonoBehaviour
 					string[] locWP=lWaypoints[wPos].Split(',');
 				
 					if(locWP.Length==2) {
-						Vector3 vvv = new Vector3(UnityBuiltins.parseFloat(locWP[0]),1,UnityBuiltins.parseFloat(locWP[1]));
-						this.wayPoints.Add(vvv);
+						this.wayPoints.Add(new Vector3(UnityBuiltins.parseFloat(locWP[0]),1,UnityBuiltins.parseFloat(locWP[1])));
 					}
 				
 				}
@@ -155,18 +150,16 @@ public class GameLogic : MonoBehaviour
 		
 			// Each straight road piece sits 0.0005 higher than the one before it so overlapping
 			// pieces never share a plane: 0.001, 0.0015, 0.002 and so on.
-			float addARD = 0.001f; // stop over lapping ?
+			float lastY = 0.001f; // stop over lapping ?
 			
 			for (int i= 0; i<this.wayPoints.length-1;i++) {
 			
 			
 				Transform roadbit2 = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Circle, (Vector3)this.wayPoints[i], Quaternion.identity);
 				// Circle joints sit at 0.02, above every straight piece up to about 38 segments.
-				float addARB=.02f;
-				Transform TRANS = roadbit2.transform;
-				Vector3 addARB_pp = TRANS.position;
-				addARB_pp.y=addARB;
-				TRANS.position=addARB_pp;
+				Vector3 roadbit2Pos = roadbit2.transform.position;
+				roadbit2Pos.y=.02f;
+				roadbit2.transform.position=roadbit2Pos;
 				var roadbit2myWP=RuntimeServices.Invoke(roadbit2,"GetComponent",new object[]{"myMapPosition"});
 				RuntimeServices.SetProperty(roadbit2myWP,"myWPnum",i);
 				roadbit2.parent=roadElementParent;
@@ -175,20 +168,16 @@ public class GameLogic : MonoBehaviour
 				float roadbitdis=Vector3.Distance((Vector3)this.wayPoints[i],(Vector3)this.wayPoints[i+1])/10;
 			
 				Transform roadbit = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Straight, (Vector3)this.wayPoints[i], Quaternion.identity);
-				float addRB=addARD;
-				Transform TRANS2 = roadbit.transform;
-				Vector3 addRB_pp = TRANS2.position;
-				addRB_pp.y=addRB;
-				TRANS2.position=addRB_pp;
-				float size=roadbitdis*0.314f;
-				Transform TRANS3 = roadbit.transform;
-				Vector3 size_pp = TRANS3.localScale;
-				size_pp.z=size;
-				TRANS3.localScale=size_pp;
-				var theseURP = this.wayPoints[i+1];
-				RuntimeServices.SetProperty(theseURP,"y",.01f);
-				roadbit.transform.LookAt((Vector3)theseURP);
-				addARD+=.0005f;
+				Vector3 roadbitPos = roadbit.transform.position;
+				roadbitPos.y=lastY;
+				roadbit.transform.position=roadbitPos;
+				Vector3 roadbitScale = roadbit.transform.localScale;
+				roadbitScale.z=roadbitdis*0.314f;
+				roadbit.transform.localScale=roadbitScale;
+				var nextWP = this.wayPoints[i+1];
+				RuntimeServices.SetProperty(nextWP,"y",.01f);
+				roadbit.transform.LookAt((Vector3)nextWP);
+				lastY+=.0005f;
 				roadbit.parent=roadElementParent;
 			}
 
@@ -198,35 +187,31 @@ public class GameLogic : MonoBehaviour
 			theCPU.transform.LookAt((Vector3)this.wayPoints[this.wayPoints.length - 2]);
 			theCPU.parent=mapElementParent;
 		
-			Transform blth		= (Transform)UnityEngine.Object.Instantiate(bluetooth, (Vector3)this.wayPoints[0], Quaternion.identity);
-			blth.transform.LookAt((Vector3)this.wayPoints[1]);
+			Transform theBluetooth		= (Transform)UnityEngine.Object.Instantiate(bluetooth, (Vector3)this.wayPoints[0], Quaternion.identity);
+			theBluetooth.transform.LookAt((Vector3)this.wayPoints[1]);
 		
-			blth.parent=mapElementParent;
+			theBluetooth.parent=mapElementParent;
 		
 			// Bounds are built before the offset below, while road pieces are still at their
 			// stored positions.
 			RuntimeServices.Invoke(roadElementParent.GetComponent("boundsMaker"),"makeBounds",new object[]{});
 		
 			// offset map and road by the camera centre
-			float roadz = roadElementParent.position.z - GameManager.camCenter.z;
 			Vector3 offsetRoad=roadElementParent.position;
 					
-			offsetRoad.z = roadz;
+			offsetRoad.z = roadElementParent.position.z - GameManager.camCenter.z;
 			roadElementParent.position = offsetRoad;	
 			
-			float roadx = roadElementParent.position.x - GameManager.camCenter.x;
-			offsetRoad.x = roadx;
+			offsetRoad.x = roadElementParent.position.x - GameManager.camCenter.x;
 			roadElementParent.position = offsetRoad;
 			
-			float mapz = mapElementParent.position.z - GameManager.camCenter.z;
 			Vector3 offsetMap=mapElementParent.position;
 			
-			offsetMap.z = mapz;
+			offsetMap.z = mapElementParent.position.z - GameManager.camCenter.z;
 			mapElementParent.position = offsetMap;
 			
-			float mapx = mapElementParent.position.x - GameManager.camCenter.x;
 			Vector3 offsetMap2=mapElementParent.position;
-			offsetMap2.x = mapx;
+			offsetMap2.x = mapElementParent.position.x - GameManager.camCenter.x;
 			mapElementParent.position = offsetMap2;
 			
 			// The waypoints are shifted by the same camera-centre offset as the two parents, so
@@ -407,8 +392,8 @@ public class GameLogic : MonoBehaviour
 			// ok in all this read "Enemy" or better yet enemy spawner"
 			waveStarted=true;
 			
-			UnityEngine.Object eeg = UnityEngine.Object.Instantiate(enemySpawner,spawnPos,Quaternion.identity);
-			eeg.name = "Spawn_" + waveNum;
+			UnityEngine.Object spawner = UnityEngine.Object.Instantiate(enemySpawner,spawnPos,Quaternion.identity);
+			spawner.name = "Spawn_" + waveNum;
 
 			numEnemySpawners++;
 		
