@@ -81,79 +81,68 @@ public class MenuLogic : MonoBehaviour
         string mapElementData = (string) RuntimeServices.GetProperty(GameManager.s3Levels[selectedLevel], "lMapElements");
         string[] splitwaypointString = (waypointData.Length > 0) ? waypointData.Split("|"[0]) : new string[0];
         string[] splitmapElementString = (mapElementData.Length > 0) ? mapElementData.Split("|"[0]) : new string[0];
-        int counter;
-        int counter1;
-        int small;
+        int elementNum;
+        int objNum;
         string[] splitobjectArray;
-        string speciesHolder;
-        int plantNr;
+        string lastChar;
+        int lastCharCode;
         Vector3 pos;
         Transform clone;
-        int prefIndex;
-        Transform placeholderTransform;
-        Vector3 pos1;
+        int yaw;
+        Transform placementBad;
         float lastY;
         int wayPointsCounter;
         string[] splitwayPoints;
         float distance;
         Transform clone1;
-        float lastY1;
-        float lastY2;
-        float scaleDistance;
-        float lastY3;
-        Vector3 lptarget;
-        Transform placeholderTransform1;
+        Vector3 nextWP;
+        Transform placementGood;
         Vector3 localEulerAngles;
-        Vector3 targetRotation;
-        float offset;
-        Vector3 camCenter;
+        Vector3 piecePos;
+        Vector3 pieceScale;
+        Vector3 parentPos;
         // Each map entry is "x,z,angle,name"; entries with any other field count are skipped.
         if ((splitmapElementString.Length) > 0)
         {
-            counter = style1_objects.Length;
-            for (counter1 = 0; counter1 < splitmapElementString.Length; counter1++)
+            for (elementNum = 0; elementNum < splitmapElementString.Length; elementNum++)
             {
-                splitobjectArray = splitmapElementString[counter1].Split(","[0]);
+                splitobjectArray = splitmapElementString[elementNum].Split(","[0]);
                 if (splitobjectArray.Length != 4)
                     continue;
                 if ((splitobjectArray.Length) == 4)
                 {
                     // The name's last character is taken and converted by its character code, so
                     // 13 matches only a carriage return, which is then stripped from the name.
-                    speciesHolder = splitobjectArray[3].Substring((splitobjectArray[3].Length)-1, 1);
-                    plantNr = System.Convert.ToInt32(speciesHolder[0]);
-                    if (plantNr == 13)
+                    lastChar = splitobjectArray[3].Substring((splitobjectArray[3].Length)-1, 1);
+                    lastCharCode = System.Convert.ToInt32(lastChar[0]);
+                    if (lastCharCode == 13)
                         splitobjectArray[3] = splitobjectArray[3].Substring(0, (splitobjectArray[3].Length) - 1);
                     // Matching is by exact prefab name; an unmatched name places nothing, and only
                     // the first match is used.
-                    for (small = 0; small < counter; small++)
+                    for (objNum = 0; objNum < style1_objects.Length; objNum++)
                     {
-                        if (splitobjectArray[3] == style1_objects[small].name)
+                        if (splitobjectArray[3] == style1_objects[objNum].name)
                         {
                             //set
                             pos = new Vector3(UnityBuiltins.parseFloat(splitobjectArray[0]), 0f, UnityBuiltins.parseFloat(splitobjectArray[1]))
                                 ;
-                            clone = (Transform) UnityEngine.Object.Instantiate(style1_objects[small], pos, Quaternion.identity);
-                            bool enabled = false;
+                            clone = (Transform) UnityEngine.Object.Instantiate(style1_objects[objNum], pos, Quaternion.identity);
                             // Both placement markers are required children; a prefab without them
                             // throws here and stops the rest of the level from loading.
-                            placeholderTransform = clone.transform.Find("placementBad");
-                            Renderer rendererBad = placeholderTransform.renderer;
-                            rendererBad.enabled = enabled;
-                            bool enabled1 = false;
-                            placeholderTransform1 = clone.transform.Find("placementGood");
-                            Renderer rendererGood = placeholderTransform1.renderer;
-                            rendererGood.enabled = enabled1;
+                            placementBad = clone.transform.Find("placementBad");
+                            placementBad.renderer.enabled = false;
+                            placementGood = clone.transform.Find("placementGood");
+                            placementGood.renderer.enabled = false;
                             // Editor-only parts (placement script, markers, collider) are removed
                             // so the placed object is inert scenery.
                             UnityEngine.Object.Destroy(clone.GetComponent("mapElement"));
                             UnityEngine.Object.Destroy(clone.transform.Find("placementBad").gameObject);
                             UnityEngine.Object.Destroy(clone.transform.Find("placementGood").gameObject);
                             UnityEngine.Object.Destroy(clone.collider);
-                            prefIndex = UnityBuiltins.parseInt(splitobjectArray[2]);
+                            yaw = UnityBuiltins.parseInt(splitobjectArray[2]);
                             localEulerAngles = clone.transform.localEulerAngles;
                             // The third field is used directly as the yaw in degrees.
-                            localEulerAngles.y = prefIndex;
+                            localEulerAngles.y = yaw;
                             clone.transform.localEulerAngles = localEulerAngles;
                             clone.parent = mapElementParent;
                             break;
@@ -172,9 +161,7 @@ public class MenuLogic : MonoBehaviour
                 splitwayPoints = splitwaypointString[wayPointsCounter].Split(","[0]);
                 if ((splitwayPoints.Length) == 2)
                 {
-                    pos1 = new Vector3(UnityBuiltins.parseFloat(splitwayPoints[0]), 1f, UnityBuiltins.parseFloat(splitwayPoints[1]))
-                        ;
-                    wayPoints.Add(pos1);
+                    wayPoints.Add(new Vector3(UnityBuiltins.parseFloat(splitwayPoints[0]), 1f, UnityBuiltins.parseFloat(splitwayPoints[1])));
                 }
             }
         }
@@ -184,10 +171,9 @@ public class MenuLogic : MonoBehaviour
         for (wayPointsCounter = 0; wayPointsCounter < (wayPoints.Count - 1); wayPointsCounter++)
         {
             clone1 = (Transform) UnityEngine.Object.Instantiate(Gravel_Road_Circle, (Vector3) wayPoints[wayPointsCounter], Quaternion.identity);
-            lastY1 = 0.02f;
-            targetRotation = clone1.transform.position;
-            targetRotation.y = lastY1;
-            clone1.transform.position = targetRotation;
+            piecePos = clone1.transform.position;
+            piecePos.y = 0.02f;
+            clone1.transform.position = piecePos;
             UnityEngine.Object.Destroy(clone1.collider);
             clone1.parent = roadElementParent;
             // Straight piece length is the segment distance scaled; for points 100 apart, distance
@@ -195,22 +181,19 @@ public class MenuLogic : MonoBehaviour
             distance = UnityEngine.Vector3.Distance((Vector3) wayPoints[wayPointsCounter], (Vector3) wayPoints[wayPointsCounter + 1]) / 10;
             clone1 = (Transform) UnityEngine.Object.Instantiate(Gravel_Road_Straight, (Vector3) wayPoints[wayPointsCounter], Quaternion.identity);
             UnityEngine.Object.Destroy(clone1.collider);
-            lastY2 = lastY;
-            targetRotation = clone1.transform.position;
-            targetRotation.y = lastY2;
-            clone1.transform.position = targetRotation;
-            scaleDistance = ((distance) * 0.3140000f);
-            targetRotation = clone1.transform.localScale;
-            targetRotation.z = scaleDistance;
-            clone1.transform.localScale = targetRotation;
+            piecePos = clone1.transform.position;
+            piecePos.y = lastY;
+            clone1.transform.position = piecePos;
+            pieceScale = clone1.transform.localScale;
+            pieceScale.z = distance * 0.314f;
+            clone1.transform.localScale = pieceScale;
             // The next point's height is written back as 0.01, so LookAt keeps the straight piece
             // nearly flat; that stored height is then used as the next segment's start and by the
             // markers below.
-            lptarget = (Vector3) wayPoints[wayPointsCounter + 1];
-            lastY3 = 0.01f;
-            lptarget.y = lastY3;
-            wayPoints[wayPointsCounter + 1] = lptarget;
-            clone1.transform.LookAt(lptarget);
+            nextWP = (Vector3) wayPoints[wayPointsCounter + 1];
+            nextWP.y = 0.01f;
+            wayPoints[wayPointsCounter + 1] = nextWP;
+            clone1.transform.LookAt(nextWP);
             lastY += 0.0005f;
             clone1.parent = roadElementParentC;
         }
@@ -227,30 +210,24 @@ public class MenuLogic : MonoBehaviour
         UnityScript.Lang.UnityRuntimeServices.Invoke(roadElementParentC.GetComponent("boundsMaker"), "makeBounds", new object[0], typeof(MonoBehaviour));
         // Each parent is moved by minus GameManager.camCenter on x and z; for a centre of (50, 0,
         // 30), a parent at the origin ends at (-50, 0, -30).
-        offset = roadElementParent.position.z - GameManager.camCenter.z;
-        camCenter = roadElementParent.position;
-        camCenter.z = offset;
-        roadElementParent.position = camCenter;
-        offset = roadElementParent.position.x - GameManager.camCenter.x;
-        camCenter = roadElementParent.position;
-        camCenter.x = offset;
-        roadElementParent.position = camCenter;
-        offset = roadElementParentC.position.z - GameManager.camCenter.z;
-        camCenter = roadElementParentC.position;
-        camCenter.z = offset;
-        roadElementParentC.position = camCenter;
-        offset = roadElementParentC.position.x - GameManager.camCenter.x;
-        camCenter = roadElementParentC.position;
-        camCenter.x = offset;
-        roadElementParentC.position = camCenter;
-        offset = mapElementParent.position.z - GameManager.camCenter.z;
-        camCenter = mapElementParent.position;
-        camCenter.z = offset;
-        mapElementParent.position = camCenter;
-        offset = mapElementParent.position.x - GameManager.camCenter.x;
-        camCenter = mapElementParent.position;
-        camCenter.x = offset;
-        mapElementParent.position = camCenter;
+        parentPos = roadElementParent.position;
+        parentPos.z -= GameManager.camCenter.z;
+        roadElementParent.position = parentPos;
+        parentPos = roadElementParent.position;
+        parentPos.x -= GameManager.camCenter.x;
+        roadElementParent.position = parentPos;
+        parentPos = roadElementParentC.position;
+        parentPos.z -= GameManager.camCenter.z;
+        roadElementParentC.position = parentPos;
+        parentPos = roadElementParentC.position;
+        parentPos.x -= GameManager.camCenter.x;
+        roadElementParentC.position = parentPos;
+        parentPos = mapElementParent.position;
+        parentPos.z -= GameManager.camCenter.z;
+        mapElementParent.position = parentPos;
+        parentPos = mapElementParent.position;
+        parentPos.x -= GameManager.camCenter.x;
+        mapElementParent.position = parentPos;
         // The camera size is read from GameManager after makeBounds, so that call must run first
         // if it sets camBounds.
         myCamera.orthographicSize = GameManager.camBounds;
