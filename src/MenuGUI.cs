@@ -131,8 +131,7 @@ public class MenuGUI : MonoBehaviour
 					// Shows every tower image in one row; an empty array simply draws no row.
 					while (i < towerImages.Length)
 					{
-						Texture2D[] array = towerImages;
-						GUILayout.Label(array[RuntimeServices.NormalizeArrayIndex(array, i)], new GUILayoutOption[0]);
+						GUILayout.Label(towerImages[RuntimeServices.NormalizeArrayIndex(towerImages, i)], new GUILayoutOption[0]);
 						checked
 						{
 							i++;
@@ -208,21 +207,9 @@ public class MenuGUI : MonoBehaviour
 			{
 				// The glow behind the options box pulses with opt_fader; alpha is then restored to
 				// 1 so the controls themselves draw opaque.
-				float a = opt_fader;
-				Color color = GUI.color;
-				float num = a;
-				Color color2 = color;
-				color2.a = num;
-				Color val = color2;
-				GUI.color = val;
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, opt_fader);
 				GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), menu_background_glow);
-				float a2 = 1f;
-				Color color3 = GUI.color;
-				float num2 = a2;
-				Color color4 = color3;
-				color4.a = num2;
-				Color val2 = color4;
-				GUI.color = val2;
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
 				GUI.Box(new Rect(Screen.width / 2 - 200, Screen.height / 2 - 240, 400f, 480f), new GUIContent("Game Options", "Dont Click!"), "D_BOXFRAME_WHITE");
 				GUILayout.BeginArea(new Rect(Screen.width / 2 - 190, Screen.height / 2 - 210, 380f, 440f));
 				GUILayout.BeginVertical();
@@ -356,13 +343,7 @@ public class MenuGUI : MonoBehaviour
 				GUI.DrawTexture(new Rect(Screen.width / 2 - 256, Screen.height / 2 - 252, 512f, 64f), main_logo);
 				if (download)
 				{
-					float a3 = 1f;
-					Color color5 = GUI.color;
-					float num3 = a3;
-					Color color6 = color5;
-					color6.a = num3;
-					Color val3 = color6;
-					GUI.color = val3;
+					GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
 					GUI.Label(new Rect(Screen.width / 2 - 256, Screen.height / 2 - 240, 512f, 24f), "New version", "labelr");
 					if (!GameManager.Demo)
 					{
@@ -374,13 +355,7 @@ public class MenuGUI : MonoBehaviour
 					}
 					// Only the "Click to get" link blinks; the version text above it was drawn at
 					// full alpha.
-					float a4 = opt_fader;
-					Color color7 = GUI.color;
-					float num4 = a4;
-					Color color8 = color7;
-					color8.a = num4;
-					Color val4 = color8;
-					GUI.color = val4;
+					GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, opt_fader);
 					if (GUI.Button(new Rect(Screen.width / 2 - 256, Screen.height / 2 - 212, 512f, 24f), "Click to get", "labelr"))
 					{
 						if (!GameManager.Demo)
@@ -395,13 +370,7 @@ public class MenuGUI : MonoBehaviour
 				}
 				else
 				{
-					float a5 = 1f;
-					Color color9 = GUI.color;
-					float num5 = a5;
-					Color color10 = color9;
-					color10.a = num5;
-					Color val5 = color10;
-					GUI.color = val5;
+					GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
 					if (GameManager.Demo)
 					{
 						GUI.Label(new Rect(Screen.width / 2 - 256, Screen.height / 2 - 212, 512f, 24f), new StringBuilder().Append("demo v").Append(GameManager.version).ToString(), "labelr");
@@ -411,13 +380,7 @@ public class MenuGUI : MonoBehaviour
 						GUI.Label(new Rect(Screen.width / 2 - 256, Screen.height / 2 - 212, 512f, 24f), new StringBuilder().Append("v").Append(GameManager.version).ToString(), "labelr");
 					}
 				}
-				float a6 = 1f;
-				Color color11 = GUI.color;
-				float num6 = a6;
-				Color color12 = color11;
-				color12.a = num6;
-				Color val6 = color12;
-				GUI.color = val6;
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
 				// The preview image acts as the play button for the selected circuit. The frame
 				// box drawn after it is 2 px larger on every side, so it outlines the button.
 				if (GUI.Button(new Rect(Screen.width / 2 - 256, Screen.height / 2 - 188, 512f, 256f), GameManager.instance.menuMAPrt, "D_BOX_SQUARE_W"))
@@ -425,21 +388,9 @@ public class MenuGUI : MonoBehaviour
 					StartCoroutine_Auto(gotoLevel("sandbox"));
 				}
 				GUI.Box(new Rect(Screen.width / 2 - 258, Screen.height / 2 - 190, 516f, 260f), string.Empty, "D_BOX_SQUARE_W");
-				float a7 = opt_fader;
-				Color color13 = GUI.color;
-				float num7 = a7;
-				Color color14 = color13;
-				color14.a = num7;
-				Color val7 = color14;
-				GUI.color = val7;
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, opt_fader);
 				GUI.Label(new Rect(Screen.width / 2 - 100, Screen.height / 2 + 40, 200f, 20f), "CLICK CIRCUIT TO PLAY", "TOWER_CENTER_W");
-				float a8 = 1f;
-				Color color15 = GUI.color;
-				float num8 = a8;
-				Color color16 = color15;
-				color16.a = num8;
-				Color val8 = color16;
-				GUI.color = val8;
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
 				GUILayout.BeginArea(new Rect(Screen.width / 2 - 284, Screen.height / 2 + 68, 572f, 32f));
 				GUILayout.BeginVertical();
 				if (GameManager.s3Levels.Count > 0)
@@ -677,44 +628,39 @@ public class MenuGUI : MonoBehaviour
 	/// </summary>
 	public IEnumerator gotoLevel(string level)
 	{
-		Coroutine tmpT2 = StartCoroutine_Auto(doFader("OUT"));
-		yield return tmpT2;
-		string text = level;
-		if (text == "scores")
+		yield return StartCoroutine_Auto(doFader("OUT"));
+		if (level == "scores")
 		{
 			Application.LoadLevel("_Scores");
 		}
-		else if (text == "menu")
+		else if (level == "menu")
 		{
 			Application.LoadLevel("_Title");
 		}
-		else if (text == "levelbuilder")
+		else if (level == "levelbuilder")
 		{
 			Application.LoadLevel("_LevelBuilder");
 		}
-		else if (text == "sandbox")
+		else if (level == "sandbox")
 		{
 			Application.LoadLevel("_Sandbox");
 		}
-		else if (text == "gameoptions")
+		else if (level == "gameoptions")
 		{
 			GameManager.opt_gameoptions = true;
-			Coroutine tmpT3 = StartCoroutine_Auto(doFader("IN"));
-			yield return tmpT3;
+			yield return StartCoroutine_Auto(doFader("IN"));
 		}
-		else if (text == "instructions")
+		else if (level == "instructions")
 		{
 			GameManager.opt_instructions = true;
-			Coroutine tmpT4 = StartCoroutine_Auto(doFader("IN"));
-			yield return tmpT4;
+			yield return StartCoroutine_Auto(doFader("IN"));
 		}
-		else if (text == "revmenu")
+		else if (level == "revmenu")
 		{
 			// "revmenu" clears both flags so OnGUI falls back to the main menu.
 			GameManager.opt_instructions = false;
 			GameManager.opt_gameoptions = false;
-			Coroutine tmpT5 = StartCoroutine_Auto(doFader("IN"));
-			yield return tmpT5;
+			yield return StartCoroutine_Auto(doFader("IN"));
 		}
 	}
 
