@@ -181,14 +181,14 @@ public class GameGUI : MonoBehaviour {
 				dynamic coin  =  GameLogic.monies[i] ; 
 				// Collected coins drift toward a fixed point near the bottom-left of the screen
 				// while fading. Lerping by deltaTime slows them as they approach.
-				coin.pos  =  Vector3.Lerp( (Vector3)coin.pos , new Vector3((float)(50), (float)(Screen.height - 50), (float)(50)) , Time.deltaTime ); 
+				coin.pos  =  Vector3.Lerp( (Vector3)coin.pos , new Vector3(50, Screen.height - 50, 50) , Time.deltaTime ); 
 				coin.fader  =  Mathf.Lerp( (float)coin.fader , 0.0f , Time.deltaTime ); 
 				coin.trail.position  =  coin.pos ; 
 				// The emitter is switched off before the coin is dropped so its trail stops
 				// spawning particles.
 				if (  ( coin.fader  <  0.05f )  )				{
 					coin.trail.GetComponent<ParticleEmitter>().emit  =  false ; 
-					(( System.Collections.IList )GameLogic.monies).RemoveAt((int)(i--)) ; 
+					(( System.Collections.IList )GameLogic.monies).RemoveAt(i--) ; 
 				}
 			}
 			// During first play both lines can add deltaTime in the same step, so the HUD fades in
@@ -361,7 +361,7 @@ public class GameGUI : MonoBehaviour {
 		}
 		else if (  GameLogic.gameScore  >  0  )		{
 			GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,0.5f) ; 
-			GUI.DrawTexture(new Rect((float)(0), (float)(0), Screen.width, Screen.height), black_background);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), black_background);
 			GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,1.0f) ; 
 			if (  GameManager.wanttoquit  )			GUI.Box(new Rect((Screen.width / 2 - 150), (Screen.height / 2 - 100), 300, 250), new GUIContent("W A N T  T O  Q U I T ?", "Dont Click!"), GUI.skin.GetStyle("D_BOXFRAME_WHITE"));
 			else			GUI.Box(new Rect((Screen.width / 2 - 150), (Screen.height / 2 - 100), 300, 250), new GUIContent("G A M E  O V E R !", "Dont Click!"), GUI.skin.GetStyle("D_BOXFRAME_WHITE"));
@@ -472,13 +472,13 @@ public class GameGUI : MonoBehaviour {
 					if (  (GameLogic.gameStage == false)  )					{
 						if (  GameManager.firstPlay  )						{
 							GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,firstPlayFader) ; 
-							GUI.Label(new Rect((float)(80), (float)(75), (float)(544), (float)(192)), string.Empty, GUI.skin.GetStyle("firstTop"));
-							GUI.Label(new Rect((float)(20), (float)(Screen.height - 310), (float)(461), (float)(196)), string.Empty, GUI.skin.GetStyle("firstBottom"));
+							GUI.Label(new Rect(80, 75, 544, 192), string.Empty, GUI.skin.GetStyle("firstTop"));
+							GUI.Label(new Rect(20, Screen.height - 310, 461, 196), string.Empty, GUI.skin.GetStyle("firstBottom"));
 							GUI.Label(new Rect((Screen.width - 280), (Screen.height - 180), 254, 152), string.Empty, GUI.skin.GetStyle("firstOptions"));
 							// The start button appears twice: a plain version and a flashing
 							// version on top of it, with the same action. Either clears any
 							// selection before play begins.
-							if (  GUI.Button(new Rect((float)(500), (float)(Screen.height - 310), (float)(240), (float)(110)), string.Empty, GUI.skin.GetStyle("firstStart"))  )							{
+							if (  GUI.Button(new Rect(500, Screen.height - 310, 240, 110), string.Empty, GUI.skin.GetStyle("firstStart"))  )							{
 								GameLogic.myNewItem  =  null ; 
 								GameLogic.mySelectedItem  =  null ; 
 								// The help screen is marked as seen only when the first-play
@@ -487,7 +487,7 @@ public class GameGUI : MonoBehaviour {
 								GameManager.firstPlay  =  false ; 
 							}
 							GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,firstPlayFlasher) ; 
-							if (  GUI.Button(new Rect((float)(500), (float)(Screen.height - 310), (float)(240), (float)(110)), string.Empty, GUI.skin.GetStyle("firstStartOver"))  )							{
+							if (  GUI.Button(new Rect(500, Screen.height - 310, 240, 110), string.Empty, GUI.skin.GetStyle("firstStartOver"))  )							{
 								GameLogic.myNewItem  =  null ; 
 								GameLogic.mySelectedItem  =  null ; 
 								if (  GameManager.opt_firstPlay  ==  false  )								PlayerPrefs.SetInt("firstPlay", 0);
@@ -495,9 +495,9 @@ public class GameGUI : MonoBehaviour {
 							}
 						}
 						GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,guiFader) ; 
-						GUI.DrawTexture(new Rect(mini_options_x, mini_options_y, (float)(150), (float)(100)), options_plus);
+						GUI.DrawTexture(new Rect(mini_options_x, mini_options_y, 150, 100), options_plus);
 						GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,mini_options_fader) ; 
-						GUI.DrawTexture(new Rect(mini_options_x, mini_options_y, (float)(150), (float)(100)), options_minus);
+						GUI.DrawTexture(new Rect(mini_options_x, mini_options_y, 150, 100), options_minus);
 						GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,guiFader) ; 
 						// Closing the mini options saves the voice-over and volume settings.
 						// Either click also clears any tower waiting to be placed.
@@ -511,8 +511,8 @@ public class GameGUI : MonoBehaviour {
 							GameLogic.mini_options  =  ! GameLogic.mini_options ; 
 						}
 						GUI.BeginGroup(new Rect(mini_options_x, mini_options_y, 150, 100), new GUIContent(string.Empty, "Dont Click!"));
-						GUI.Label(new Rect((float)(80), (float)(5), (float)(60), (float)(18)), GameManager.instance.fps_string, GUI.skin.GetStyle("labelR"));
-						if (  GUI.Button(new Rect((float)(5), (float)(27), (float)(14), (float)(14)), string.Empty, GUI.skin.GetStyle("D_ARROW_L"))  )						{
+						GUI.Label(new Rect(80, 5, 60, 18), GameManager.instance.fps_string, GUI.skin.GetStyle("labelR"));
+						if (  GUI.Button(new Rect(5, 27, 14, 14), string.Empty, GUI.skin.GetStyle("D_ARROW_L"))  )						{
 							GameManager.opt_sound  -=  1 ; 
 							// The sound mode cycles through 0 to 3 in either direction. Each
 							// change is saved and applied at once.
@@ -521,63 +521,63 @@ public class GameGUI : MonoBehaviour {
 							GameManager.instance.setSound();
 						}
 						switch (  GameManager.opt_sound  )						{
-						case 0:							GUI.Label(new Rect((float)(21), (float)(25), (float)(112), (float)(20)), "Sound Off", GUI.skin.GetStyle("labelC"));
+						case 0:							GUI.Label(new Rect(21, 25, 112, 20), "Sound Off", GUI.skin.GetStyle("labelC"));
 							break;
-						case 1:							GUI.Label(new Rect((float)(21), (float)(25), (float)(112), (float)(20)), "Just SFX", GUI.skin.GetStyle("labelC"));
+						case 1:							GUI.Label(new Rect(21, 25, 112, 20), "Just SFX", GUI.skin.GetStyle("labelC"));
 							break;
-						case 2:							GUI.Label(new Rect((float)(21), (float)(25), (float)(112), (float)(20)), "Just Music", GUI.skin.GetStyle("labelC"));
+						case 2:							GUI.Label(new Rect(21, 25, 112, 20), "Just Music", GUI.skin.GetStyle("labelC"));
 							break;
-						case 3:							GUI.Label(new Rect((float)(21), (float)(25), (float)(112), (float)(20)), "Music & SFX", GUI.skin.GetStyle("labelC"));
+						case 3:							GUI.Label(new Rect(21, 25, 112, 20), "Music & SFX", GUI.skin.GetStyle("labelC"));
 							break;
 						}
-						if (  GUI.Button(new Rect((float)(131), (float)(27), (float)(14), (float)(14)), string.Empty, GUI.skin.GetStyle("D_ARROW_R"))  )						{
+						if (  GUI.Button(new Rect(131, 27, 14, 14), string.Empty, GUI.skin.GetStyle("D_ARROW_R"))  )						{
 							GameManager.opt_sound  +=  1 ; 
 							if (  GameManager.opt_sound  >  3  )							GameManager.opt_sound  =  0 ; 
 							PlayerPrefs.SetInt("opt_sound", GameManager.opt_sound);
 							GameManager.instance.setSound();
 						}
-						GUI.Label(new Rect((float)(5), (float)(50), (float)(14), (float)(20)), "L", GUI.skin.GetStyle("labelC"));
+						GUI.Label(new Rect(5, 50, 14, 20), "L", GUI.skin.GetStyle("labelC"));
 						// The volume is pushed to the music every GUI event, so slider moves take
 						// effect immediately. It is saved only when the panel closes.
-						GameManager.opt_volume  =  GUI.HorizontalSlider(new Rect((float)(21), (float)(50), (float)(105), (float)(14)), GameManager.opt_volume, 0f, 1f);
+						GameManager.opt_volume  =  GUI.HorizontalSlider(new Rect(21, 50, 105, 14), GameManager.opt_volume, 0f, 1f);
 						GameManager.instance.music_volume(GameManager.opt_volume);
-						GUI.Label(new Rect((float)(131), (float)(50), (float)(14), (float)(20)), "H", GUI.skin.GetStyle("labelC"));
-						GameManager.opt_voiceover  =  GUI.Toggle(new Rect((float)(20), (float)(75), (float)(145), (float)(20)), GameManager.opt_voiceover, "Play Voice Over", GUI.skin.GetStyle("D_TOGGLE"));
+						GUI.Label(new Rect(131, 50, 14, 20), "H", GUI.skin.GetStyle("labelC"));
+						GameManager.opt_voiceover  =  GUI.Toggle(new Rect(20, 75, 145, 20), GameManager.opt_voiceover, "Play Voice Over", GUI.skin.GetStyle("D_TOGGLE"));
 						GUI.EndGroup();
 						// GameLogic receives the tooltip of the control under the pointer. The
 						// placeholder tooltips make this non-empty whenever the pointer is over
 						// these panels.
 						GameLogic.guiHover  =  GUI.tooltip ; 
 						GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,guiFader) ; 
-						GUI.DrawTexture(new Rect((float)(5), (float)(5), (float)(333), (float)(70)), top_background);
-						GUI.Label(new Rect((float)(9), (float)(25), (float)(60), (float)(26)), GameLogic.waveNum.ToString() , GUI.skin.GetStyle("TOWER_CENTER_W"));
-						GUI.Label(new Rect((float)(73), (float)(0), (float)(100), (float)(26)), ("$" + GameLogic.money.ToString()) , GUI.skin.GetStyle("TOP_TEXT"));
-						GUI.Label(new Rect((float)(150), (float)(0), (float)(100), (float)(26)), ("$" + GameLogic.spent.ToString()) , GUI.skin.GetStyle("TOP_TEXT"));
-						GUI.Label(new Rect((float)(126), (float)(50), (float)(40), (float)(26)), Time.timeScale.ToString("f1") , GUI.skin.GetStyle("TOP_TEXT_SM"));
+						GUI.DrawTexture(new Rect(5, 5, 333, 70), top_background);
+						GUI.Label(new Rect(9, 25, 60, 26), GameLogic.waveNum.ToString() , GUI.skin.GetStyle("TOWER_CENTER_W"));
+						GUI.Label(new Rect(73, 0, 100, 26), ("$" + GameLogic.money.ToString()) , GUI.skin.GetStyle("TOP_TEXT"));
+						GUI.Label(new Rect(150, 0, 100, 26), ("$" + GameLogic.spent.ToString()) , GUI.skin.GetStyle("TOP_TEXT"));
+						GUI.Label(new Rect(126, 50, 40, 26), Time.timeScale.ToString("f1") , GUI.skin.GetStyle("TOP_TEXT_SM"));
 						// Minutes are padded to three digits and seconds to two, so 2 minutes 5
 						// seconds reads "002:05".
-						GUI.Label(new Rect((float)(180), (float)(50), (float)(80), (float)(26)), (((gt_mins.ToString().PadLeft(3, char.Parse("0")) + ":") + gt_secs.ToString().PadLeft(2, char.Parse("0"))) ) , GUI.skin.GetStyle("TOP_TEXT"));
-						GUI.Label(new Rect((float)(74), (float)(25), (float)(100), (float)(26)), GameLogic.rankNames[GameLogic.myRank].ToString() , GUI.skin.GetStyle("TOP_TEXT_SM"));
-						GUI.Label(new Rect((float)(242), (float)(0), (float)(30), (float)(26)), ((GameLogic.numTowers.ToString() + "/") + GameLogic.numTowersAll.ToString() ) , GUI.skin.GetStyle("TOP_TEXT_SM"));
-						GUI.Label(new Rect((float)(289), (float)(0), (float)(30), (float)(26)), GameLogic.enemiesDestroyed.ToString() , GUI.skin.GetStyle("TOP_TEXT_SM"));
-						GUI.DrawTexture(new Rect((float)(5), (float)(5), (float)(68), (float)(68)), wave_graphic[gt_graphicnum]);
+						GUI.Label(new Rect(180, 50, 80, 26), (((gt_mins.ToString().PadLeft(3, char.Parse("0")) + ":") + gt_secs.ToString().PadLeft(2, char.Parse("0"))) ) , GUI.skin.GetStyle("TOP_TEXT"));
+						GUI.Label(new Rect(74, 25, 100, 26), GameLogic.rankNames[GameLogic.myRank].ToString() , GUI.skin.GetStyle("TOP_TEXT_SM"));
+						GUI.Label(new Rect(242, 0, 30, 26), ((GameLogic.numTowers.ToString() + "/") + GameLogic.numTowersAll.ToString() ) , GUI.skin.GetStyle("TOP_TEXT_SM"));
+						GUI.Label(new Rect(289, 0, 30, 26), GameLogic.enemiesDestroyed.ToString() , GUI.skin.GetStyle("TOP_TEXT_SM"));
+						GUI.DrawTexture(new Rect(5, 5, 68, 68), wave_graphic[gt_graphicnum]);
 						// This is indexed by the count of enemies that got through, so enemy_win
 						// needs an entry for every count reachable before game over.
-						GUI.DrawTexture(new Rect((float)(5), (float)(75), (float)(70), (float)(159)), enemy_win[GameLogic.enemiesSucceded]);
+						GUI.DrawTexture(new Rect(5, 75, 70, 159), enemy_win[GameLogic.enemiesSucceded]);
 						// The next-wave button appears only with fewer than two spawners and
 						// outside the rank screen. During first play a click is taken but does
 						// nothing.
-						if (  GameLogic.numEnemySpawners  <  2  )						if (  GameLogic.gameStage  ==  false  )						if (  GUI.Button(new Rect((float)(66), (float)(55), (float)(18), (float)(18)), new GUIContent(string.Empty, "Dont Click"), GUI.skin.GetStyle("NEXT_WAVE"))  )						if (  GameManager.firstPlay  ==  false  )			GameLogic.doNextWave();
+						if (  GameLogic.numEnemySpawners  <  2  )						if (  GameLogic.gameStage  ==  false  )						if (  GUI.Button(new Rect(66, 55, 18, 18), new GUIContent(string.Empty, "Dont Click"), GUI.skin.GetStyle("NEXT_WAVE"))  )						if (  GameManager.firstPlay  ==  false  )			GameLogic.doNextWave();
 						if (  (towerObjects.Length  >  0)  &&  (towerImages.Length  >  0)  )						{
-							GUI.DrawTexture(new Rect((float)(5), (float)(Screen.height - 100), (float)(400), (float)(100)), Tower_Bottom);
+							GUI.DrawTexture(new Rect(5, Screen.height - 100, 400, 100), Tower_Bottom);
 							// The arrows are drawn only when there is a tower in that direction,
 							// so currentItemNum stays within 0 to towerImages.Length - 1.
-							if (  (currentItemNum  >  0)  &&  (GUI.Button(new Rect((float)(5), (float)(Screen.height - 100), (float)(20), (float)(26)), string.Empty, GUI.skin.GetStyle("TOWER_BUTTON_LEFT")))  )							{
+							if (  (currentItemNum  >  0)  &&  (GUI.Button(new Rect(5, Screen.height - 100, 20, 26), string.Empty, GUI.skin.GetStyle("TOWER_BUTTON_LEFT")))  )							{
 								GameLogic.myNewItem  =  null ; 
 								currentItemNum  -=  1 ; 
 								if (  currentItemNum  <  0  )								currentItemNum  =  0 ; 
 							}
-							if (  ((currentItemNum  <  ( towerImages.Length - 1 ))  &&  (GUI.Button(new Rect((float)(134), (float)(Screen.height - 100), (float)(20), (float)(26)), string.Empty, GUI.skin.GetStyle("TOWER_BUTTON_RIGHT"))))  )							{
+							if (  ((currentItemNum  <  ( towerImages.Length - 1 ))  &&  (GUI.Button(new Rect(134, Screen.height - 100, 20, 26), string.Empty, GUI.skin.GetStyle("TOWER_BUTTON_RIGHT"))))  )							{
 								GameLogic.myNewItem  =  null ; 
 								currentItemNum  +=  1 ; 
 								if (  currentItemNum  >  ( towerImages.Length - 1 )  )								currentItemNum  =  ( towerImages.Length - 1 ) ; 
@@ -585,43 +585,43 @@ public class GameGUI : MonoBehaviour {
 							// An unaffordable tower is shown with its red image and no button, so
 							// it cannot be picked.
 							if (  (towerPrices[currentItemNum]  >  GameLogic.money)  )							{
-								GUI.DrawTexture(new Rect((float)(15), (float)(Screen.height - 128), (float)(128), (float)(128)), towerImages128r[currentItemNum]);
+								GUI.DrawTexture(new Rect(15, Screen.height - 128, 128, 128), towerImages128r[currentItemNum]);
 							}
 							else if (  (GameManager.opt_low_spec == false)  )							{
 								if (  (GameLogic.myNewItem != towerObjects[currentItemNum])  )								{
 									// Clicking the shop image toggles the pending placement
 									// between this tower and nothing.
-									if (  GUI.Button(new Rect((float)(15), (float)(Screen.height - 128), (float)(128), (float)(128)), new GUIContent( towerImages128[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjects[currentItemNum])  )									GameLogic.myNewItem  =  towerObjects[currentItemNum]; else GameLogic.myNewItem  =  null ; 
+									if (  GUI.Button(new Rect(15, Screen.height - 128, 128, 128), new GUIContent( towerImages128[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjects[currentItemNum])  )									GameLogic.myNewItem  =  towerObjects[currentItemNum]; else GameLogic.myNewItem  =  null ; 
 								}
 								else								{
-									if (  GUI.Button(new Rect((float)(15), (float)(Screen.height - 128), (float)(128), (float)(128)), new GUIContent( towerImages128o[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjects[currentItemNum])  )									GameLogic.myNewItem  =  towerObjects[currentItemNum]; else GameLogic.myNewItem  =  null ; 
+									if (  GUI.Button(new Rect(15, Screen.height - 128, 128, 128), new GUIContent( towerImages128o[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjects[currentItemNum])  )									GameLogic.myNewItem  =  towerObjects[currentItemNum]; else GameLogic.myNewItem  =  null ; 
 								}
 							}
 							else							{
 								if (  (GameLogic.myNewItem != towerObjectsLow[currentItemNum])  )								{
-									if (  GUI.Button(new Rect((float)(15), (float)(Screen.height - 128), (float)(128), (float)(128)), new GUIContent( towerImages128[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjectsLow[currentItemNum])  )									GameLogic.myNewItem  =  towerObjectsLow[currentItemNum]; else GameLogic.myNewItem  =  null ; 
+									if (  GUI.Button(new Rect(15, Screen.height - 128, 128, 128), new GUIContent( towerImages128[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjectsLow[currentItemNum])  )									GameLogic.myNewItem  =  towerObjectsLow[currentItemNum]; else GameLogic.myNewItem  =  null ; 
 								}
 								else								{
-									if (  GUI.Button(new Rect((float)(15), (float)(Screen.height - 128), (float)(128), (float)(128)), new GUIContent( towerImages128o[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjectsLow[currentItemNum])  )									GameLogic.myNewItem  =  towerObjectsLow[currentItemNum]; else GameLogic.myNewItem  =  null ; 
+									if (  GUI.Button(new Rect(15, Screen.height - 128, 128, 128), new GUIContent( towerImages128o[currentItemNum], "Dont Click!"), GUI.skin.GetStyle("TOWER_BUTTON"))  )									if (  (GameLogic.myNewItem != towerObjectsLow[currentItemNum])  )									GameLogic.myNewItem  =  towerObjectsLow[currentItemNum]; else GameLogic.myNewItem  =  null ; 
 								}
 							}
 							if (  currentLogic != null  )							{
-								GUI.Label(new Rect((float)(160), (float)(Screen.height - 102), (float)(100), (float)(26)), currentLogic._name, GUI.skin.GetStyle("TOWER_NAME"));
-								GUI.Label(new Rect((float)(325), (float)(Screen.height - 102), (float)(70), (float)(26)), ("$" + currentLogic._cost) , GUI.skin.GetStyle("TOWER_PRICE"));
-								GUI.Label(new Rect((float)(145), (float)(Screen.height - 75), (float)(255), (float)(75)), currentLogic._desc);
-								GUI.DrawTexture(new Rect((float)(147), (float)(Screen.height - 38), (float)(92), (float)(16)), info_health);
-								GUI.Label(new Rect((float)(167), (float)(Screen.height - 38), (float)(70), (float)(16)), (currentLogic._starthealth + "hp") , GUI.skin.GetStyle("info"));
+								GUI.Label(new Rect(160, Screen.height - 102, 100, 26), currentLogic._name, GUI.skin.GetStyle("TOWER_NAME"));
+								GUI.Label(new Rect(325, Screen.height - 102, 70, 26), ("$" + currentLogic._cost) , GUI.skin.GetStyle("TOWER_PRICE"));
+								GUI.Label(new Rect(145, Screen.height - 75, 255, 75), currentLogic._desc);
+								GUI.DrawTexture(new Rect(147, Screen.height - 38, 92, 16), info_health);
+								GUI.Label(new Rect(167, Screen.height - 38, 70, 16), (currentLogic._starthealth + "hp") , GUI.skin.GetStyle("info"));
 								if (  radiusString  !=  string.Empty  )								{
-									GUI.DrawTexture(new Rect((float)(147), (float)(Screen.height - 20), (float)(92), (float)(16)), info_radius);
-									GUI.Label(new Rect((float)(167), (float)(Screen.height - 20), (float)(70), (float)(16)), radiusString, GUI.skin.GetStyle("info"));
+									GUI.DrawTexture(new Rect(147, Screen.height - 20, 92, 16), info_radius);
+									GUI.Label(new Rect(167, Screen.height - 20, 70, 16), radiusString, GUI.skin.GetStyle("info"));
 								}
 								if (  rateString  !=  string.Empty  )								{
-									GUI.DrawTexture(new Rect((float)(250), (float)(Screen.height - 38), (float)(151), (float)(16)), info_rate);
-									GUI.Label(new Rect((float)(314), (float)(Screen.height - 38), (float)(85), (float)(16)), rateString, GUI.skin.GetStyle("info"));
+									GUI.DrawTexture(new Rect(250, Screen.height - 38, 151, 16), info_rate);
+									GUI.Label(new Rect(314, Screen.height - 38, 85, 16), rateString, GUI.skin.GetStyle("info"));
 								}
 								if (  damageString  !=  string.Empty  )								{
-									GUI.DrawTexture(new Rect((float)(250), (float)(Screen.height - 20), (float)(151), (float)(16)), info_damage);
-									GUI.Label(new Rect((float)(314), (float)(Screen.height - 20), (float)(85), (float)(16)), damageString, GUI.skin.GetStyle("info"));
+									GUI.DrawTexture(new Rect(250, Screen.height - 20, 151, 16), info_damage);
+									GUI.Label(new Rect(314, Screen.height - 20, 85, 16), damageString, GUI.skin.GetStyle("info"));
 								}
 							}
 							GameLogic.guiHover  =  GUI.tooltip ; 
@@ -646,7 +646,7 @@ public class GameGUI : MonoBehaviour {
 				}
 				else				{
 					GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,0.5f) ; 
-					GUI.DrawTexture(new Rect((float)(0), (float)(0), Screen.width, Screen.height), black_background);
+					GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), black_background);
 					GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,1.0f) ; 
 					GUILayout.BeginArea(new Rect((Screen.width / 2 - 165), (Screen.height / 2 - 210), 330, 420), "Keyboard Controls", GUI.skin.GetStyle("D_BOXFRAME_WHITE"));
 					GUILayout.Space(30);
@@ -761,7 +761,7 @@ public class GameGUI : MonoBehaviour {
 		// fades.
 		if (  fader  >  0  )		{
 			GUI.color  =  new Color(GUI.color.r,GUI.color.g,GUI.color.b,fader) ; 
-			GUI.DrawTexture(new Rect((float)(0), (float)(0), Screen.width, Screen.height), menu_background_glow);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), menu_background_glow);
 		}
 	}
 	
@@ -790,18 +790,18 @@ public class GameGUI : MonoBehaviour {
 	public virtual  void enemyWindow ( int windowID  )	 {
 		posY  =  210 ; 
 		GUI.depth  =  2 ; 
-		GUI.Label(new Rect((float)(5), (float)(15), (float)(213), (float)(213)), enemyImages[eLogic.enemyNum]);
-		GUI.Label(new Rect((float)(0), (float)(25), (float)(213), (float)(20)), new GUIContent (eLogic._desc, "Dont Click!"), GUI.skin.GetStyle("labelC_small_red"));
-		GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_health);
-		GUI.Label(new Rect((float)(34), (float)(posY + 1), (float)(68), (float)(16)), new GUIContent( (eLogic.myHealth + " hp "), "Dont Click!"), GUI.skin.GetStyle("upgrade"));
+		GUI.Label(new Rect(5, 15, 213, 213), enemyImages[eLogic.enemyNum]);
+		GUI.Label(new Rect(0, 25, 213, 20), new GUIContent (eLogic._desc, "Dont Click!"), GUI.skin.GetStyle("labelC_small_red"));
+		GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_health);
+		GUI.Label(new Rect(34, posY + 1, 68, 16), new GUIContent( (eLogic.myHealth + " hp "), "Dont Click!"), GUI.skin.GetStyle("upgrade"));
 		// The health bar image index is health value / 1.25 + 1, truncated. A value of 10 picks
 		// image 9 and a value of 0 picks image 1. healthImages must therefore cover the largest
 		// value / 1.25 + 1.
-		GUI.DrawTexture(new Rect((float)(103), (float)(posY + 2), (float)(72), (float)(14)), healthImages[(int)( eLogic.myHealthValue / 1.25f + 1 )]);
+		GUI.DrawTexture(new Rect(103, posY + 2, 72, 14), healthImages[(int)( eLogic.myHealthValue / 1.25f + 1 )]);
 		// The window can be dragged by its top 30 pixels only while it lies strictly inside the
 		// screen. Once it touches an edge, it is pushed back 10 pixels inside instead, and
 		// dragging resumes next frame.
-		if (  (propertyWindowRectEnemy.x  >  1)  &&  ((propertyWindowRectEnemy.x  <  ( Screen.width - propertyWindowRectEnemy.width - 1 ))  &&  ((propertyWindowRectEnemy.y  >  1)  &&  (propertyWindowRectEnemy.y  <  ( Screen.height - propertyWindowRectEnemy.height - 1 ))))  )		GUI.DragWindow(new Rect((float)(0), (float)(0), (float)(215), (float)(30)));
+		if (  (propertyWindowRectEnemy.x  >  1)  &&  ((propertyWindowRectEnemy.x  <  ( Screen.width - propertyWindowRectEnemy.width - 1 ))  &&  ((propertyWindowRectEnemy.y  >  1)  &&  (propertyWindowRectEnemy.y  <  ( Screen.height - propertyWindowRectEnemy.height - 1 ))))  )		GUI.DragWindow(new Rect(0, 0, 215, 30));
 		else		{
 			if (  propertyWindowRectEnemy.x  <  2  )			propertyWindowRectEnemy.x  =  10 ; 
 			if (  propertyWindowRectEnemy.y  <  2  )			propertyWindowRectEnemy.y  =  10 ; 
@@ -814,10 +814,10 @@ public class GameGUI : MonoBehaviour {
 	public virtual  void towerWindow ( int windowID  )	 {
 		posY  =  160 ; 
 		GUI.depth  =  2 ; 
-		GUI.DrawTexture(new Rect((float)(45), (float)(30), (float)(128), (float)(128)), towerImages128[(int)tLogic.towerNum]);
-		GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_blank);
-		GUI.Label(new Rect((float)(4), (float)(posY + 1), (float)(100), (float)(16)), ("Value $" + tLogic._value.ToString()) , GUI.skin.GetStyle("non_upgrade"));
-		GUI.Label(new Rect((float)(102), (float)(posY + 1), (float)(73), (float)(16)), "Destroy", GUI.skin.GetStyle("upgrade_c"));
+		GUI.DrawTexture(new Rect(45, 30, 128, 128), towerImages128[(int)tLogic.towerNum]);
+		GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_blank);
+		GUI.Label(new Rect(4, posY + 1, 100, 16), ("Value $" + tLogic._value.ToString()) , GUI.skin.GetStyle("non_upgrade"));
+		GUI.Label(new Rect(102, posY + 1, 73, 16), "Destroy", GUI.skin.GetStyle("upgrade_c"));
 		// The Destroy price is a fifth of the tower value, rounded. A value of 250 gives $50. The
 		// button is enabled only when that amount is above zero and no more than the money held.
 		if (  (Mathf.Round((float)(tLogic._value / 5) ) <= GameLogic.money) && Mathf.Round((float)(tLogic._value / 5) ) > 0  )		GUI.enabled  =  true ; 
@@ -827,7 +827,7 @@ public class GameGUI : MonoBehaviour {
 		// the counter.
 		if (  slaughterClicker  ==  0  )		slaughterMessage  =  ("$" + Mathf.Round((float)(tLogic._value / 5) ).ToString()) ; 
 		else if (  slaughterClicker  ==  1  )		slaughterMessage  =  "Sure?" ; 
-		if (  GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), slaughterMessage, GUI.skin.GetStyle("upgrade"))  )		{
+		if (  GUI.Button(new Rect(175, posY + 1, 38, 16), slaughterMessage, GUI.skin.GetStyle("upgrade"))  )		{
 			slaughterClicker  +=  1 ; 
 			if (  slaughterClicker  ==  2  )			{
 				tLogic.slaughter((int)Mathf.Round((float)(tLogic._value / 5) ));
@@ -837,82 +837,82 @@ public class GameGUI : MonoBehaviour {
 		}
 		GUI.enabled  =  true ; 
 		posY  +=  21 ; 
-		GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_health);
-		GUI.Label(new Rect((float)(34), (float)(posY + 1), (float)(68), (float)(16)), (string)(tLogic._health + " hp ") , GUI.skin.GetStyle("upgrade"));
+		GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_health);
+		GUI.Label(new Rect(34, posY + 1, 68, 16), (string)(tLogic._health + " hp ") , GUI.skin.GetStyle("upgrade"));
 		// The tower health bar uses the same mapping as the enemy window: value / 1.25 + 1,
 		// truncated.
-		GUI.DrawTexture(new Rect((float)(103), (float)(posY + 2), (float)(72), (float)(14)), healthImages[(int)(tLogic.myHealthValue / 1.25f + 1)]);
+		GUI.DrawTexture(new Rect(103, posY + 2, 72, 14), healthImages[(int)(tLogic.myHealthValue / 1.25f + 1)]);
 		if (  health_cost  >  0  )		{
 			if (  health_cost  <=  GameLogic.money  )			GUI.enabled  =  true ; 
 			else			GUI.enabled  =  false ; 
 			// Pressing key 1 repairs the tower the same as clicking, but only while this window is
 			// drawn and a repair cost exists.
-			if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( ("$" + health_cost), "Press 1 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("1")))  )			tLogic.addHealth(health_cost);
+			if (  (GUI.Button(new Rect(175, posY + 1, 38, 16), new GUIContent( ("$" + health_cost), "Press 1 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("1")))  )			tLogic.addHealth(health_cost);
 			GUI.enabled  =  true ; 
 		}
-		else		GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
+		else		GUI.Label(new Rect(175, posY + 1, 38, 16), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
 		if (  (tLogic._name != "Health")  &&  ((tLogic._name != "Radar")  &&  (tLogic._name != "Dropships"))  )		{
 			posY  +=  20 ; 
-			GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_damage);
-			GUI.Label(new Rect((float)(34), (float)(posY + 1), (float)(68), (float)(16)), (string)(tLogic._damage + " hp ") , GUI.skin.GetStyle("upgrade"));
-			GUI.DrawTexture(new Rect((float)(103), (float)(posY + 2), (float)(72), (float)(14)), powerImages[(int)tLogic.damagePointer]);
+			GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_damage);
+			GUI.Label(new Rect(34, posY + 1, 68, 16), (string)(tLogic._damage + " hp ") , GUI.skin.GetStyle("upgrade"));
+			GUI.DrawTexture(new Rect(103, posY + 2, 72, 14), powerImages[(int)tLogic.damagePointer]);
 			// The pointer counts the upgrades bought. While it is below the cost count, it indexes
 			// the next cost; at the count, the row shows "MAX". powerImages is indexed by the
 			// pointer too, so it needs one more entry than the longest cost list.
 			if (  tLogic.damagePointer < tLogic.damageCosts.Length  )			{
 				if (  tLogic.damageCosts[tLogic.damagePointer] <= GameLogic.money  )				GUI.enabled  =  true ; 
 				else				GUI.enabled  =  false ; 
-				if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.damageCosts[tLogic.damagePointer].ToString()), "Press 2 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("2")))  )				tLogic.addDamage();
+				if (  (GUI.Button(new Rect(175, posY + 1, 38, 16), new GUIContent( (string)("$" + tLogic.damageCosts[tLogic.damagePointer].ToString()), "Press 2 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("2")))  )				tLogic.addDamage();
 				GUI.enabled  =  true ; 
 			}
-			else			GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
+			else			GUI.Label(new Rect(175, posY + 1, 38, 16), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
 		}
 		posY  +=  20 ; 
-		GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_rate);
-		GUI.Label(new Rect((float)(34), (float)(posY + 1), (float)(68), (float)(16)), (string)((60 / tLogic._rate).ToString("#.0") + " p/m ") , GUI.skin.GetStyle("upgrade"));
-		GUI.DrawTexture(new Rect((float)(103), (float)(posY + 2), (float)(72), (float)(14)), powerImages[(int)tLogic.ratePointer]);
+		GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_rate);
+		GUI.Label(new Rect(34, posY + 1, 68, 16), (string)((60 / tLogic._rate).ToString("#.0") + " p/m ") , GUI.skin.GetStyle("upgrade"));
+		GUI.DrawTexture(new Rect(103, posY + 2, 72, 14), powerImages[(int)tLogic.ratePointer]);
 		if (  tLogic.ratePointer < tLogic.rateCosts.Length  )		{
 			if (  tLogic.rateCosts[tLogic.ratePointer] <= GameLogic.money  )			GUI.enabled  =  true ; 
 			else			GUI.enabled  =  false ; 
-			if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.rateCosts[tLogic.ratePointer].ToString()), "Press 3 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("3")))  )			tLogic.addRate();
+			if (  (GUI.Button(new Rect(175, posY + 1, 38, 16), new GUIContent( (string)("$" + tLogic.rateCosts[tLogic.ratePointer].ToString()), "Press 3 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("3")))  )			tLogic.addRate();
 			GUI.enabled  =  true ; 
 		}
-		else		GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
+		else		GUI.Label(new Rect(175, posY + 1, 38, 16), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
 		if (  (tLogic._name != "Radar")  &&  (tLogic._name != "Dropships")  )		{
 			posY  +=  20 ; 
-			GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_radius);
-			GUI.Label(new Rect((float)(34), (float)(posY + 1), (float)(68), (float)(16)), (string)(tLogic._radius + " units ") , GUI.skin.GetStyle("upgrade"));
-			GUI.DrawTexture(new Rect((float)(103), (float)(posY + 2), (float)(72), (float)(14)), powerImages[(int)tLogic.radiusPointer]);
+			GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_radius);
+			GUI.Label(new Rect(34, posY + 1, 68, 16), (string)(tLogic._radius + " units ") , GUI.skin.GetStyle("upgrade"));
+			GUI.DrawTexture(new Rect(103, posY + 2, 72, 14), powerImages[(int)tLogic.radiusPointer]);
 			if (  tLogic.radiusPointer < tLogic.radiusCosts.Length  )			{
 				if (  tLogic.radiusCosts[tLogic.radiusPointer] <= GameLogic.money  )				GUI.enabled  =  true ; 
 				else				GUI.enabled  =  false ; 
-				if (  (GUI.Button(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( (string)("$" + tLogic.radiusCosts[tLogic.radiusPointer].ToString()), "Press 4 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("4")))  )				tLogic.addRadius();
+				if (  (GUI.Button(new Rect(175, posY + 1, 38, 16), new GUIContent( (string)("$" + tLogic.radiusCosts[tLogic.radiusPointer].ToString()), "Press 4 to upgrade this" ), GUI.skin.GetStyle("upgrade"))) || (GUI.enabled && (Event.current.type == EventType.KeyDown) && (Event.current.character == char.Parse("4")))  )				tLogic.addRadius();
 				GUI.enabled  =  true ; 
 			}
-			else			GUI.Label(new Rect((float)(175), (float)(posY + 1), (float)(38), (float)(16)), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
+			else			GUI.Label(new Rect(175, posY + 1, 38, 16), new GUIContent( "MAX", "Dont Click!"), GUI.skin.GetStyle("upgrade"));
 		}
 		if (  (tLogic._name != "Health")  &&  ((tLogic._name != "Radar")  &&  (tLogic._name != "Dropships"))  )		{
 			posY  +=  20 ; 
-			GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_shots);
-			GUI.Label(new Rect((float)(36), (float)(posY + 1), (float)(106), (float)(16)), (string)(tLogic._shots.ToString() + " shots fired") , GUI.skin.GetStyle("non_upgrade"));
+			GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_shots);
+			GUI.Label(new Rect(36, posY + 1, 106, 16), (string)(tLogic._shots.ToString() + " shots fired") , GUI.skin.GetStyle("non_upgrade"));
 			posY  +=  20 ; 
-			GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(213), (float)(18)), strip_kills);
-			GUI.Label(new Rect((float)(36), (float)(posY + 1), (float)(106), (float)(16)), (string)(tLogic._kills.ToString() + " kills") , GUI.skin.GetStyle("non_upgrade"));
+			GUI.DrawTexture(new Rect(2, posY, 213, 18), strip_kills);
+			GUI.Label(new Rect(36, posY + 1, 106, 16), (string)(tLogic._kills.ToString() + " kills") , GUI.skin.GetStyle("non_upgrade"));
 		}
 		// The camera feed is drawn only when the POV camera is currently parented under the
 		// selected tower's hierarchy.
 		if (  ((tLogic._name != "Health")  &&  (tLogic._name != "Radar"))  &&  ((GameLogic.mySelectedItem != null)  &&  (povCamera.parent != null))  &&  (povCamera.parent.root == GameLogic.mySelectedItem)  )		{
 			posY  +=  20 ; 
-			GUI.DrawTexture(new Rect((float)(2), (float)(posY), (float)(211), (float)(110)), povTexture);
+			GUI.DrawTexture(new Rect(2, posY, 211, 110), povTexture);
 		}
 		// Only the "Press N" hints are shown as an in-window tooltip. The "Dont Click" tooltips
 		// elsewhere exist only to give GUI.tooltip a value over those controls.
 		if (  (GUI.tooltip.IndexOf("Press") > -1)  )		{
-			GUI.Label(new Rect((float)(2), (float)(138), (float)(211), (float)(20)), GUI.tooltip, GUI.skin.GetStyle("tooltip"));
+			GUI.Label(new Rect(2, 138, 211, 20), GUI.tooltip, GUI.skin.GetStyle("tooltip"));
 		}
 		// This clamp works the same way as the enemy window clamp. It uses the tower window's
 		// current height, which changes with the tower type.
-		if (  (propertyWindowRectTower.x  >  1)  &&  ((propertyWindowRectTower.x  <  ( Screen.width - propertyWindowRectTower.width - 1 ))  &&  ((propertyWindowRectTower.y  >  1)  &&  (propertyWindowRectTower.y  <  ( Screen.height - propertyWindowRectTower.height - 1 ))))  )		GUI.DragWindow(new Rect((float)(0), (float)(0), (float)(215), (float)(30)));
+		if (  (propertyWindowRectTower.x  >  1)  &&  ((propertyWindowRectTower.x  <  ( Screen.width - propertyWindowRectTower.width - 1 ))  &&  ((propertyWindowRectTower.y  >  1)  &&  (propertyWindowRectTower.y  <  ( Screen.height - propertyWindowRectTower.height - 1 ))))  )		GUI.DragWindow(new Rect(0, 0, 215, 30));
 		else		{
 			if (  propertyWindowRectTower.x  <  2  )			propertyWindowRectTower.x  =  10 ; 
 			if (  propertyWindowRectTower.y  <  2  )			propertyWindowRectTower.y  =  10 ; 
