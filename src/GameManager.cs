@@ -383,9 +383,9 @@ public class GameManager: MonoBehaviour
 		if(data.error == null)
 		{
 			if(action == "minus")
-				((LevelDetails)s3Levels[s3levelid]).lUploaded = 0;
+				s3Levels[s3levelid].lUploaded = 0;
 			else if(action == "plus")
-				((LevelDetails)s3Levels[s3levelid]).lUploaded = 1;
+				s3Levels[s3levelid].lUploaded = 1;
 		}
 	}
 	
