@@ -45,7 +45,7 @@ public class LB_ObjectSelector : MonoBehaviour
 		int selectedNum;
 		Vector3 selectedPoint; 
 		
-		int wp_vector3;
+		int wpNum;
 		
 		GameObject[] all_elements;
 		
@@ -200,8 +200,8 @@ public class LB_ObjectSelector : MonoBehaviour
 			{
 				if(GameLogic.mySelectedItem.name.IndexOf("WayPoint")>-1)//if the item is a waypoint
 					{
-						wp_vector3=((Waypoint)GameLogic.mySelectedItem.GetComponent("Waypoint")).myNum;
-						GameLogic.wayPoints[wp_vector3-1]=GameLogic.mySelectedItem.position;
+						wpNum=((Waypoint)GameLogic.mySelectedItem.GetComponent("Waypoint")).myNum;
+						GameLogic.wayPoints[wpNum-1]=GameLogic.mySelectedItem.position;
 						GameLogic.killWP();
                         GameLogic.drawWP();
 					}

@@ -70,9 +70,8 @@ public class LevelBuilderLogic : MonoBehaviour {
 								
 								newItem.mRotation = int.Parse(tempSplit[2]);
 								
-								int r = newItem.mRotation;
 								Vector3 angles = t_item.transform.localEulerAngles;
-								angles.y = r;
+								angles.y = newItem.mRotation;
 								t_item.transform.localEulerAngles = angles;
 								
 								newItem.mItemName = style1_objects[idx2].name;
@@ -82,8 +81,7 @@ public class LevelBuilderLogic : MonoBehaviour {
 								// in mapElements plus one.
 								t_item.GetComponent<mapElement>().myNum = mapElements.Count;
 								
-								int l = 14;
-								t_item.gameObject.layer = l;
+								t_item.gameObject.layer = 14;
 							}
 						}
 					}
@@ -146,9 +144,7 @@ public class LevelBuilderLogic : MonoBehaviour {
 			var newMat = new Material(baseRoadMaterial);
 			lr.renderer.material = newMat;
 			
-			float texScale = dis;
-			float texScaleY = 1f;
-			lr.renderer.material.mainTextureScale = new Vector2(texScale, texScaleY);
+			lr.renderer.material.mainTextureScale = new Vector2(dis, 1f);
 			
 			lr.SetVertexCount(2);
 			lr.SetPosition(0,(Vector3)wayPoints[idx]);
@@ -358,13 +354,13 @@ public class LevelBuilderLogic : MonoBehaviour {
                 int y2 = y1+1;
                 if(!(y2 < texture.height)) y2 = y1;
                 
-				offset = new Vector2(  (float)((x*ratio.x)-x1), (float)((y*ratio.y)-y1) );
+				offset = new Vector2(  (x*ratio.x)-x1, (y*ratio.y)-y1 );
 				ratio_inv = ratio_left-offset;
 				
-				Color a = sourcePixels[(int)(y1 * texture.width + x1)];
-				Color b = sourcePixels[(int)(y1 * texture.width + x2)];
-				Color c = sourcePixels[(int)(y2 * texture.width + x1)];
-				Color d = sourcePixels[(int)(y2 * texture.width + x2)];
+				Color a = sourcePixels[y1 * texture.width + x1];
+				Color b = sourcePixels[y1 * texture.width + x2];
+				Color c = sourcePixels[y2 * texture.width + x1];
+				Color d = sourcePixels[y2 * texture.width + x2];
 				
 				// Bilinear blend: each corner weighs by its overlap, e.g. offset (0.25,0.5) gives
 				// a 0.375, b 0.125, c 0.375, d 0.125.
