@@ -109,10 +109,10 @@ public class GameLogic : MonoBehaviour
 							if(mE_array[3]==style1_objects[objNum].name) {
 								Vector3 mapE_pos = new Vector3(UnityBuiltins.parseFloat(mE_array[0]),0,UnityBuiltins.parseFloat(mE_array[1]));
 								Transform MEOBJECT=(Transform)UnityEngine.Object.Instantiate(style1_objects[objNum],mapE_pos,Quaternion.identity);
-								Transform ptpbad=MEOBJECT.transform.Find("placementBad");
-								ptpbad.renderer.enabled=false;
-								Transform ptpgood=MEOBJECT.transform.Find("placementGood");
-								ptpgood.renderer.enabled=false;
+								Transform placementBad=MEOBJECT.transform.Find("placementBad");
+								placementBad.renderer.enabled=false;
+								Transform placementGood=MEOBJECT.transform.Find("placementGood");
+								placementGood.renderer.enabled=false;
 
 								// The placement helpers and mapElement component only matter while
 								// editing, so they are removed from the placed copy.
