@@ -53,12 +53,12 @@ public class FighterLogic : MonoBehaviour
 						// Integer Random.Range excludes the upper bound, so only shootFrom[0..2]
 						// are used and at least three entries are required.
 						Transform fromShoot = shootFrom[Random.Range(0, 3)];
-						Vector3 pp = myTarget.position;
+						Vector3 aimPos = myTarget.position;
 						if(myTarget.gameObject.tag == "enemy"){
 							// Enemies are aimed one unit above their pivot.
-							pp.y +=  1.0f;
+							aimPos.y +=  1.0f;
 						}
-						Vector3 v = pp - fromShoot.position;
+						Vector3 v = aimPos - fromShoot.position;
 						Instantiate(myMBlast, fromShoot.position, fromShoot.rotation);
 						Transform projectile = (Transform)Instantiate(myProjectile, fromShoot.position, Quaternion.LookRotation(v));
 						FighterBulletLogic bullet = (FighterBulletLogic)projectile.gameObject.GetComponent("FighterBulletLogic");
