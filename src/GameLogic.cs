@@ -199,7 +199,7 @@ public class GameLogic : MonoBehaviour
 			// offset map and road by the camera centre
 			Vector3 offsetRoad=roadElementParent.position;
 					
-			offsetRoad.z = roadElementParent.position.z - GameManager.camCenter.z;
+			offsetRoad.z -= GameManager.camCenter.z;
 			roadElementParent.position = offsetRoad;	
 			
 			offsetRoad.x = roadElementParent.position.x - GameManager.camCenter.x;
@@ -207,11 +207,11 @@ public class GameLogic : MonoBehaviour
 			
 			Vector3 offsetMap=mapElementParent.position;
 			
-			offsetMap.z = mapElementParent.position.z - GameManager.camCenter.z;
+			offsetMap.z -= GameManager.camCenter.z;
 			mapElementParent.position = offsetMap;
 			
 			Vector3 offsetMap2=mapElementParent.position;
-			offsetMap2.x = mapElementParent.position.x - GameManager.camCenter.x;
+			offsetMap2.x -= GameManager.camCenter.x;
 			mapElementParent.position = offsetMap2;
 			
 			// The waypoints are shifted by the same camera-centre offset as the two parents, so
